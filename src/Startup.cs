@@ -181,51 +181,42 @@ internal partial class Module1 {
             }
         }
     }
-    /// <summary>
-    /// Runs the process exit list last in first out, each routine once, frees it and releases the
-    /// list's reference on the domain lock.
-    /// </summary>
     internal static unsafe void _exit_callback() {
-        if (nr == 0) {
-            return;
-        }
-        try {
-            RunExitList(ns, nt);
-        }
-        finally {
-            ns = null;
-            nt = null;
-            nr = 0u;
+        if (RunExitList(ref ns, ref nt, ref nr)) {
             exitCallbackDone = true;
-            ReleaseAtexitReference();
         }
     }
     internal static unsafe void _app_exit_callback() {
-        if (__exit_list_size_app_domain == 0) {
-            return;
-        }
-        try {
-            RunExitList(__onexitbegin_app_domain, __onexitend_app_domain);
-        }
-        finally {
-            __onexitbegin_app_domain = null;
-            __onexitend_app_domain = null;
-            __exit_list_size_app_domain = 0u;
-            ReleaseAtexitReference();
-        }
+        RunExitList(ref __onexitbegin_app_domain, ref __onexitend_app_domain, ref __exit_list_size_app_domain);
     }
-    private static unsafe void RunExitList(void** encodedBegin, void** encodedEnd) {
+    /// <summary>
+    /// Runs an exit list last in first out, each routine once, then frees it, empties its fields
+    /// and releases the list's reference on the domain lock. Returns false when there is no list.
+    /// </summary>
+    private static unsafe bool RunExitList(ref void** encodedBegin, ref void** encodedEnd, ref uint size) {
+        if (size == 0) {
+            return false;
+        }
         void** begin = (void**)_decode_pointer(encodedBegin);
-        void** end = (void**)_decode_pointer(encodedEnd);
-        void* encodedNull = _encoded_null();
-        while (--end >= begin) {
-            if (*end != null && *end != encodedNull) {
-                delegate*<void> routine = (delegate*<void>)_decode_pointer(*end);
-                *end = encodedNull;
-                routine();
+        try {
+            void** end = (void**)_decode_pointer(encodedEnd);
+            void* encodedNull = _encoded_null();
+            while (--end >= begin) {
+                if (*end != null && *end != encodedNull) {
+                    delegate*<void> routine = (delegate*<void>)_decode_pointer(*end);
+                    *end = encodedNull;
+                    routine();
+                }
             }
         }
-        Marshal.FreeHGlobal((System.IntPtr)begin);
+        finally {
+            Marshal.FreeHGlobal((System.IntPtr)begin);
+            encodedBegin = null;
+            encodedEnd = null;
+            size = 0u;
+            ReleaseAtexitReference();
+        }
+        return true;
     }
     /// <summary>
     /// The native statics' initializer: tells the host which file the module is, then constructs

@@ -22,7 +22,7 @@ EXPORT uint32_t GetLastError(void) { return last_error; }
 
 /* ---- The low arena: blocks with a 16-byte header, free blocks on an address-ordered list. ---- */
 
-#define ARENA_SIZE (256u << 20)
+#define ARENA_SIZE (128u << 20)
 #define LOW_LIMIT 0x80000000ul
 
 typedef struct block {
@@ -39,11 +39,10 @@ static int arena_map(void) {
     void *p = MAP_FAILED;
 #ifdef MAP_32BIT
     p = mmap(NULL, ARENA_SIZE, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS | MAP_NORESERVE | MAP_32BIT, -1, 0);
-#else
+#endif
     for (uintptr_t hint = 0x10000000ul; hint + ARENA_SIZE <= LOW_LIMIT && p == MAP_FAILED; hint += 0x10000000ul)
         p = mmap((void *)hint, ARENA_SIZE, PROT_READ | PROT_WRITE,
                  MAP_PRIVATE | MAP_ANONYMOUS | MAP_NORESERVE | MAP_FIXED_NOREPLACE, -1, 0);
-#endif
     if (p == MAP_FAILED) return 0;
     if ((uintptr_t)p + ARENA_SIZE > LOW_LIMIT) { munmap(p, ARENA_SIZE); return 0; }
     arena_base = arena_top = p;
