@@ -435,3 +435,423 @@ EXPORT void NativeValueDestruct(uint32_t *value) {
 
 /* Releases an exception object of the framework, which owns its memory. */
 EXPORT void ReleaseException(void *exception) { low_free(exception); }
+
+/* ---- Resources and the registry, for the module's registrar. ---- */
+
+/* Decodes one UTF-8 sequence of at most left bytes; an ill-formed one gives U+FFFD for its first byte. */
+static uint32_t utf8_decode(const uint8_t *s, int left, int *used) {
+    uint32_t c = s[0];
+    int n = c < 0x80 ? 0 : c >= 0xC2 && c < 0xE0 ? 1 : c >= 0xE0 && c < 0xF0 ? 2 : c >= 0xF0 && c < 0xF5 ? 3 : -1;
+    *used = 1;
+    if (n <= 0) return n ? 0xFFFD : c;
+    if (n >= left) return 0xFFFD;
+    c &= 0x3F >> n;
+    for (int i = 1; i <= n; i++) {
+        if ((s[i] & 0xC0) != 0x80) return 0xFFFD;
+        c = c << 6 | (s[i] & 0x3F);
+    }
+    if ((n == 2 && c < 0x800) || (n == 3 && (c < 0x10000 || c > 0x10FFFF)) || (c >= 0xD800 && c < 0xE000)) return 0xFFFD;
+    *used = n + 1;
+    return c;
+}
+
+/* The ANSI code page is UTF-8 here. A length of -1 counts the terminator; an output size of 0 asks
+   for the length needed. */
+EXPORT int MultiByteToWideChar(uint32_t codePage, uint32_t flags, const char *multiByte, int multiByteLength,
+                               wchar16 *wideChar, int wideCharLength) {
+    (void)flags;
+    if ((codePage != 0 /* CP_ACP */ && codePage != 65001 /* CP_UTF8 */) || !multiByte || multiByteLength == 0 ||
+        multiByteLength < -1 || wideCharLength < 0 || (wideCharLength && !wideChar)) {
+        last_error = 87; /* ERROR_INVALID_PARAMETER */
+        return 0;
+    }
+    int length = multiByteLength == -1 ? (int)strlen(multiByte) + 1 : multiByteLength, count = 0;
+    for (int i = 0, used; i < length; i += used) {
+        uint32_t c = utf8_decode((const uint8_t *)multiByte + i, length - i, &used);
+        int units = c >= 0x10000 ? 2 : 1;
+        if (wideCharLength && count + units > wideCharLength) { last_error = 122; /* ERROR_INSUFFICIENT_BUFFER */ return 0; }
+        if (wideCharLength && units == 2) {
+            wideChar[count] = (wchar16)(0xD800 | (c - 0x10000) >> 10);
+            wideChar[count + 1] = (wchar16)(0xDC00 | (c & 0x3FF));
+        } else if (wideCharLength) {
+            wideChar[count] = (wchar16)c;
+        }
+        count += units;
+    }
+    return count;
+}
+
+/* Encodes a UTF-16 string as UTF-8 into out; 0 when it does not fit in size bytes with its terminator. */
+static int utf8_encode(const wchar16 *text, char *out, size_t size) {
+    static const uint8_t lead[5] = {0, 0, 0xC0, 0xE0, 0xF0};
+    size_t n = 0;
+    for (; *text; text++) {
+        uint32_t c = *text;
+        if (c >= 0xD800 && c < 0xDC00 && text[1] >= 0xDC00 && text[1] < 0xE000) c = 0x10000 + ((c - 0xD800) << 10) + (*++text - 0xDC00);
+        int k = c < 0x80 ? 1 : c < 0x800 ? 2 : c < 0x10000 ? 3 : 4;
+        if (n + k >= size) return 0;
+        for (int i = k - 1; i > 0; i--, c >>= 6) out[n + i] = (char)(0x80 | (c & 0x3F));
+        out[n] = (char)(lead[k] | c);
+        n += k;
+    }
+    out[n] = 0;
+    return 1;
+}
+
+EXPORT void *LoadLibraryExW(const wchar16 *fileName, void *file, uint32_t flags) {
+    (void)flags; /* a data-file load shares the module's record, as a load of a loaded module does */
+    if (file) { last_error = 87; return NULL; }
+    return LoadLibraryW(fileName);
+}
+
+/* A REGISTRY resource: the bytes of <folder of the module's file>/REGISTRY/<id>.rgs. They are read once
+   and live as long as the module does, as the resources of a mapped image do. */
+typedef struct resource {
+    module *owner;
+    uint32_t id, size;
+    uint8_t *bytes;
+    struct resource *next;
+} resource;
+
+static resource *resources;
+
+EXPORT int FreeLibrary(void *handle) {
+    module *m = handle ? find_module(handle) : NULL;
+    if (!m) { last_error = 6; /* ERROR_INVALID_HANDLE */ return 0; }
+    if (--m->references) return 1;
+    for (module **link = &modules; *link; link = &(*link)->next)
+        if (*link == m) { *link = m->next; break; }
+    for (resource **link = &resources, *r; (r = *link);) {
+        if (r->owner != m) { link = &r->next; continue; }
+        *link = r->next;
+        low_free(r->bytes);
+        low_free(r);
+    }
+    if (this_module == m) this_module = NULL;
+    low_free(m->path);
+    low_free(m);
+    return 1;
+}
+
+EXPORT resource *FindResourceW(void *handle, const wchar16 *name, const wchar16 *type) {
+    static const wchar16 registry[] = u"REGISTRY";
+    module *m = find_module(handle);
+    if (!m) { last_error = 6; return NULL; }
+    if ((uintptr_t)type >> 16 == 0 || lstrcmpiW(type, registry) != 0) { last_error = 1813; /* ERROR_RESOURCE_TYPE_NOT_FOUND */ return NULL; }
+    last_error = 1814; /* ERROR_RESOURCE_NAME_NOT_FOUND: only numbered resources are kept */
+    if ((uintptr_t)name >> 16 != 0) return NULL;
+    uint32_t id = (uint32_t)(uintptr_t)name;
+    for (resource *r = resources; r; r = r->next)
+        if (r->owner == m && r->id == id) return r;
+    char path[4096];
+    if (!utf8_encode(m->path, path, sizeof path - 32)) return NULL;
+    char *slash = strrchr(path, '/');
+    snprintf(slash ? slash + 1 : path, 32, "REGISTRY/%u.rgs", id);
+    FILE *file = fopen(path, "rb");
+    if (!file) return NULL;
+    resource *r = NULL;
+    long size = fseek(file, 0, SEEK_END) == 0 ? ftell(file) : -1;
+    uint8_t *bytes = size >= 0 && size < (long)ARENA_SIZE ? low_alloc((uint64_t)size) : NULL;
+    if (bytes && fseek(file, 0, SEEK_SET) == 0 && fread(bytes, 1, (size_t)size, file) == (size_t)size) r = low_alloc(sizeof(resource));
+    fclose(file);
+    if (!r) { low_free(bytes); return NULL; }
+    *r = (resource){m, id, (uint32_t)size, bytes, resources};
+    return resources = r;
+}
+
+EXPORT void *LoadResource(void *handle, resource *r) {
+    (void)handle;
+    if (!r) last_error = 6;
+    return r ? r->bytes : NULL;
+}
+
+EXPORT uint32_t SizeofResource(void *handle, resource *r) {
+    (void)handle;
+    if (!r) last_error = 6;
+    return r ? r->size : 0;
+}
+
+/* A DWORD from its decimal text with blanks around it; DISP_E_TYPEMISMATCH or DISP_E_OVERFLOW otherwise. */
+EXPORT int32_t VarUI4FromStr(const wchar16 *text, uint32_t lcid, uint32_t flags, uint32_t *result) {
+    (void)lcid; (void)flags;
+    if (!text || !result) return (int32_t)0x80070057; /* E_INVALIDARG */
+    while (*text == ' ' || *text == '\t') text++;
+    if (*text == '+') text++;
+    if (*text < '0' || *text > '9') return (int32_t)0x80020005;
+    uint64_t value = 0;
+    for (; *text >= '0' && *text <= '9'; text++)
+        if ((value = value * 10 + (*text - '0')) > 0xFFFFFFFFu) return (int32_t)0x8002000A;
+    while (*text == ' ' || *text == '\t') text++;
+    if (*text) return (int32_t)0x80020005;
+    *result = (uint32_t)value;
+    return 0;
+}
+
+/* The registry: the predefined roots HKEY_CLASSES_ROOT (0x80000000), HKEY_CURRENT_USER,
+   HKEY_LOCAL_MACHINE and HKEY_USERS, each a tree of keys sorted by name, compared ignoring case. An
+   opened key's handle is a low-memory record on the list of open handles. Handles pass through 4-byte
+   slots, so they are compared by their low 32 bits. The functions return Win32 errors. */
+
+typedef struct reg_value {
+    wchar16 *name; /* empty for the default value */
+    uint32_t type, size;
+    uint8_t *data;
+    struct reg_value *next;
+} reg_value;
+
+typedef struct reg_key {
+    wchar16 *name;
+    struct reg_key *parent, *children, *next;
+    reg_value *values;
+    uint64_t written; /* the last write, as a FILETIME */
+    uint32_t handles;
+    int deleted;      /* unlinked while handles were open: freed when the last one closes */
+} reg_key;
+
+typedef struct reg_handle {
+    reg_key *key;
+    struct reg_handle *next;
+} reg_handle;
+
+#define HKEY_CLASSES_ROOT 0x80000000u
+#define ROOT_COUNT 4u
+
+static reg_key roots[ROOT_COUNT];
+static reg_handle *open_handles;
+static pthread_mutex_t registry_lock = PTHREAD_MUTEX_INITIALIZER;
+
+static uint64_t filetime_now(void) {
+    struct timespec now;
+    clock_gettime(CLOCK_REALTIME, &now);
+    return (uint64_t)now.tv_sec * 10000000u + (uint64_t)now.tv_nsec / 100u + 116444736000000000ull;
+}
+
+/* Takes the registry's lock and finds the key of a handle: 0, ERROR_INVALID_HANDLE or ERROR_KEY_DELETED. */
+static uint32_t reg_lock(void *handle, reg_key **key) {
+    uint32_t low = (uint32_t)(uintptr_t)handle;
+    pthread_mutex_lock(&registry_lock);
+    if (low - HKEY_CLASSES_ROOT < ROOT_COUNT) { *key = &roots[low - HKEY_CLASSES_ROOT]; return 0; }
+    for (reg_handle *h = open_handles; h; h = h->next)
+        if ((uint32_t)(uintptr_t)h == low) { *key = h->key; return h->key->deleted ? 1018 : 0; }
+    return 6;
+}
+
+static int32_t reg_unlock(uint32_t error) {
+    pthread_mutex_unlock(&registry_lock);
+    return (int32_t)error;
+}
+
+/* Compares a key's name with the name part of the given length, ignoring case. */
+static int name_compare(const wchar16 *name, const wchar16 *part, uint32_t length) {
+    for (uint32_t i = 0; i < length; i++) {
+        int a = fold(name[i]), b = fold(part[i]);
+        if (a != b) return a < b ? -1 : 1;
+    }
+    return name[length] ? 1 : 0;
+}
+
+/* Walks a path of names separated by backslashes down from *key, creating missing keys when asked. */
+static uint32_t reg_walk(reg_key **key, const wchar16 *path, int create, uint32_t *disposition) {
+    if (disposition) *disposition = 2; /* REG_OPENED_EXISTING_KEY */
+    while (path && *path) {
+        uint32_t length = 0;
+        while (path[length] && path[length] != '\\') length++;
+        if (length == 0 || length > 255) return 161; /* ERROR_BAD_PATHNAME */
+        reg_key **link = &(*key)->children;
+        int order = 1;
+        while (*link && (order = name_compare((*link)->name, path, length)) < 0) link = &(*link)->next;
+        if (!*link || order != 0) {
+            if (!create) return 2; /* ERROR_FILE_NOT_FOUND */
+            reg_key *child = low_alloc(sizeof(reg_key));
+            wchar16 *name = low_alloc(((uint64_t)length + 1) * 2);
+            if (!child || !name) { low_free(child); low_free(name); return 14; /* ERROR_OUTOFMEMORY */ }
+            memcpy(name, path, length * 2);
+            name[length] = 0;
+            *child = (reg_key){name, *key, NULL, *link, NULL, filetime_now(), 0, 0};
+            (*key)->written = child->written;
+            *link = child;
+            if (disposition) *disposition = 1; /* REG_CREATED_NEW_KEY */
+        }
+        *key = *link;
+        path += length;
+        if (*path) path++;
+    }
+    return 0;
+}
+
+static uint32_t reg_open(reg_key *key, void **result) {
+    reg_handle *h = low_alloc(sizeof(reg_handle));
+    if (!h) return 14;
+    *h = (reg_handle){key, open_handles};
+    open_handles = h;
+    key->handles++;
+    *result = h;
+    return 0;
+}
+
+static reg_value **reg_find_value(reg_key *key, const wchar16 *name) {
+    reg_value **link = &key->values;
+    while (*link && lstrcmpiW((*link)->name, name ? name : empty_text) != 0) link = &(*link)->next;
+    return link;
+}
+
+static void reg_free_value(reg_value *v) {
+    low_free(v->name);
+    low_free(v->data);
+    low_free(v);
+}
+
+static void reg_free_key(reg_key *key) {
+    for (reg_value *v = key->values, *next; v; v = next) {
+        next = v->next;
+        reg_free_value(v);
+    }
+    low_free(key->name);
+    low_free(key);
+}
+
+EXPORT int32_t RegCreateKeyExW(void *handle, const wchar16 *subKey, uint32_t reserved, wchar16 *className, uint32_t options,
+                               uint32_t access, void *security, void **result, uint32_t *disposition) {
+    (void)reserved; (void)className; (void)options; (void)access; (void)security;
+    reg_key *key;
+    uint32_t error = reg_lock(handle, &key);
+    if (!error) error = reg_walk(&key, subKey, 1, disposition);
+    if (!error) error = reg_open(key, result);
+    return reg_unlock(error);
+}
+
+EXPORT int32_t RegOpenKeyExW(void *handle, const wchar16 *subKey, uint32_t options, uint32_t access, void **result) {
+    (void)options; (void)access;
+    reg_key *key;
+    uint32_t error = reg_lock(handle, &key);
+    if (!error) error = reg_walk(&key, subKey, 0, NULL);
+    if (!error) error = reg_open(key, result);
+    return reg_unlock(error);
+}
+
+EXPORT int32_t RegCloseKey(void *handle) {
+    uint32_t low = (uint32_t)(uintptr_t)handle, error = 6;
+    if (low - HKEY_CLASSES_ROOT < ROOT_COUNT) return 0;
+    pthread_mutex_lock(&registry_lock);
+    for (reg_handle **link = &open_handles, *h; (h = *link); link = &h->next) {
+        if ((uint32_t)(uintptr_t)h != low) continue;
+        *link = h->next;
+        if (--h->key->handles == 0 && h->key->deleted) reg_free_key(h->key);
+        low_free(h);
+        error = 0;
+        break;
+    }
+    return reg_unlock(error);
+}
+
+EXPORT int32_t RegSetValueExW(void *handle, const wchar16 *name, uint32_t reserved, uint32_t type, const uint8_t *data, uint32_t size) {
+    (void)reserved;
+    reg_key *key;
+    uint32_t error = reg_lock(handle, &key);
+    if (error || (size && !data)) return reg_unlock(error ? error : 998 /* ERROR_NOACCESS */);
+    reg_value **link = reg_find_value(key, name), *v = *link;
+    uint8_t *copy = low_alloc(size);
+    if (!v && copy && (v = low_alloc(sizeof(reg_value))) && !(v->name = copy_string(name ? name : empty_text))) {
+        low_free(v);
+        v = NULL;
+    }
+    if (!copy || !v) {
+        low_free(copy);
+        return reg_unlock(14);
+    }
+    if (*link) low_free(v->data);
+    else *link = v, v->next = NULL;
+    memcpy(copy, data, size);
+    v->type = type;
+    v->size = size;
+    v->data = copy;
+    key->written = filetime_now();
+    return reg_unlock(0);
+}
+
+EXPORT int32_t RegQueryValueExW(void *handle, const wchar16 *name, uint32_t *reserved, uint32_t *type, uint8_t *data, uint32_t *size) {
+    (void)reserved;
+    reg_key *key;
+    uint32_t error = reg_lock(handle, &key);
+    reg_value *v = error ? NULL : *reg_find_value(key, name);
+    if (error || !v || (data && !size)) return reg_unlock(error ? error : v ? 87 : 2);
+    if (type) *type = v->type;
+    if (data && *size < v->size) error = 234; /* ERROR_MORE_DATA */
+    else if (data) memcpy(data, v->data, v->size);
+    if (size) *size = v->size;
+    return reg_unlock(error);
+}
+
+EXPORT int32_t RegDeleteValueW(void *handle, const wchar16 *name) {
+    reg_key *key;
+    uint32_t error = reg_lock(handle, &key);
+    reg_value **link = error ? NULL : reg_find_value(key, name), *v = link ? *link : NULL;
+    if (!v) return reg_unlock(error ? error : 2);
+    *link = v->next;
+    reg_free_value(v);
+    key->written = filetime_now();
+    return reg_unlock(0);
+}
+
+/* Deletes a key with its values; one that has subkeys is refused (ERROR_ACCESS_DENIED). */
+EXPORT int32_t RegDeleteKeyW(void *handle, const wchar16 *subKey) {
+    reg_key *key;
+    uint32_t error = reg_lock(handle, &key);
+    if (!error && (!subKey || !*subKey)) error = 87;
+    if (!error) error = reg_walk(&key, subKey, 0, NULL);
+    if (!error && key->children) error = 5;
+    if (error) return reg_unlock(error);
+    reg_key **link = &key->parent->children;
+    while (*link != key) link = &(*link)->next;
+    *link = key->next;
+    key->parent->written = filetime_now();
+    if (key->handles) key->deleted = 1;
+    else reg_free_key(key);
+    return reg_unlock(0);
+}
+
+EXPORT int32_t RegEnumKeyExW(void *handle, uint32_t index, wchar16 *name, uint32_t *nameLength, uint32_t *reserved,
+                             wchar16 *className, uint32_t *classNameLength, uint64_t *lastWriteTime) {
+    (void)reserved;
+    reg_key *key;
+    uint32_t error = reg_lock(handle, &key);
+    if (!error && (!name || !nameLength)) error = 87;
+    reg_key *child = error ? NULL : key->children;
+    for (uint32_t i = 0; child && i < index; i++) child = child->next;
+    uint32_t length = child ? (uint32_t)lstrlenW(child->name) : 0;
+    if (error || !child || *nameLength <= length) return reg_unlock(error ? error : child ? 234 : 259 /* ERROR_NO_MORE_ITEMS */);
+    memcpy(name, child->name, ((uint64_t)length + 1) * 2);
+    *nameLength = length;
+    if (className && classNameLength && *classNameLength) className[0] = 0; /* keys have no class here */
+    if (classNameLength) *classNameLength = 0;
+    if (lastWriteTime) memcpy(lastWriteTime, &child->written, 8);
+    return reg_unlock(0);
+}
+
+/* Keys have no class names nor security descriptors here; those sizes are 0. */
+EXPORT int32_t RegQueryInfoKeyW(void *handle, wchar16 *className, uint32_t *classNameLength, uint32_t *reserved,
+                                uint32_t *subKeyCount, uint32_t *maxSubKeyLength, uint32_t *maxClassLength,
+                                uint32_t *valueCount, uint32_t *maxValueNameLength, uint32_t *maxValueLength,
+                                uint32_t *securityDescriptorLength, uint64_t *lastWriteTime) {
+    (void)reserved;
+    reg_key *key;
+    uint32_t error = reg_lock(handle, &key);
+    if (error) return reg_unlock(error);
+    /* the subkeys, the longest subkey name, the values, the longest value name and data */
+    uint32_t n[5] = {0}, length;
+    for (reg_key *c = key->children; c; c = c->next, n[0]++)
+        if ((length = (uint32_t)lstrlenW(c->name)) > n[1]) n[1] = length;
+    for (reg_value *v = key->values; v; v = v->next, n[2]++) {
+        if ((length = (uint32_t)lstrlenW(v->name)) > n[3]) n[3] = length;
+        if (v->size > n[4]) n[4] = v->size;
+    }
+    uint32_t *outs[] = {subKeyCount, maxSubKeyLength, valueCount, maxValueNameLength, maxValueLength};
+    for (int i = 0; i < 5; i++)
+        if (outs[i]) *outs[i] = n[i];
+    if (className && classNameLength && *classNameLength) className[0] = 0;
+    if (classNameLength) *classNameLength = 0;
+    if (maxClassLength) *maxClassLength = 0;
+    if (securityDescriptorLength) *securityDescriptorLength = 0;
+    if (lastWriteTime) memcpy(lastWriteTime, &key->written, 8);
+    return reg_unlock(0);
+}
