@@ -59,14 +59,16 @@ internal partial class Module1 {
         }
     }
     /// <summary>
-    /// Whether the module has native initialization to do: it has native statics to construct.
+    /// Whether the module has per-process initialization to do: the process exit list, which the
+    /// native initializers queue their exit routines on, so it has whenever the native phase has.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool bts() {
-        // The per-process phase sets up the process exit list that the native initializers
-        // queue their exit routines on, so it has work whenever the native phase has.
         return btt();
     }
+    /// <summary>
+    /// Whether the module has native initialization to do: native statics to construct.
+    /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool btt() {
         return nativeInitializers.Length != 0;
