@@ -86,7 +86,7 @@ internal partial class Module1 {
         HINSTANCE__* instance = LoadLibraryExW(fileName, null, 2u);
         if (instance == null)
             return GetLastHResult();
-        ATL.bq* text = (ATL.bq*)malloc((uint)sizeof(ATL.bq));
+        ATL.bq* text = (ATL.bq*)calloc(1u, (uint)sizeof(ATL.bq));
         try {
             HRSRC__* found;
             fixed (char* type = "REGISTRY") {
@@ -98,7 +98,6 @@ internal partial class Module1 {
             uint size = SizeofResource(instance, found);
             if (text == null || size + 1u < size)
                 return E_OUTOFMEMORY;
-            *(int*)text = 0;
             char* script = AllocateCharBuffer(text, size + 1u);
             int length = MultiByteToWideChar(0u, 0u, (sbyte*)bytes, (int)size, script, (int)size);
             if (length == 0)

@@ -112,10 +112,24 @@ public unsafe class ComponentTests {
             }),
         };
         foreach (var (create, iid, check) in checks) {
-            WeakReference wrapped = Wrapped(create, iid, check, out int obj);
-            GC.Collect();
-            Assert.True(wrapped.IsAlive);
-            Assert.Equal(0u, Release(obj));
+            WeakReference wrapped = null;
+            bool held = false;
+            uint count = 1;
+            Exception failure = null;
+            // Mono scans stacks conservatively: the object lives and dies on a thread that then ends, so no stale slot keeps it.
+            var thread = new System.Threading.Thread(() => {
+                try {
+                    wrapped = Wrapped(create, iid, check, out int obj);
+                    GC.Collect();
+                    held = wrapped.IsAlive;
+                    count = Release(obj);
+                } catch (Exception e) { failure = e; }
+            });
+            thread.Start();
+            thread.Join();
+            if (failure != null) throw failure;
+            Assert.True(held);
+            Assert.Equal(0u, count);
             GC.Collect();
             GC.WaitForPendingFinalizers();
             GC.Collect();

@@ -120,11 +120,15 @@ public unsafe class RegistrarTests {
 
     [Fact]
     public void DeletesKeysAndFailsOnAMissingResource() {
-        Assert.Equal(unchecked((int)0x80070716), Module1.bzl(Module1.rh, 999u, 1, 0));
-        using (new Script(906, "HKCU { NoRemove Software { RegistrarTest { Gone { Child { val X = s 'x' } } Kept } } }"))
+        using (new Script(906, "HKCU { NoRemove Software { RegistrarTest { Gone { Child { val X = s '" + new string('x', 1200) + "' } } Kept } } }"))
         using (new Script(907, "HKCU { NoRemove Software { NoRemove RegistrarTest { Delete Gone } } }")) {
             Assert.Equal(0, Module1.bzl(Module1.rh, 906u, 1, 0));
             Assert.True(KeyExists(HKCU, "Software\\RegistrarTest\\Gone\\Child"));
+            // A missing resource after a script too long for the inline buffer frees nothing a second time.
+            Assert.Equal(unchecked((int)0x80070716), Module1.bzl(Module1.rh, 999u, 1, 0));
+            var blocks = Enumerable.Range(0, 8).Select(_ => (nint)Module1.malloc(2600u)).ToList();
+            Assert.Equal(blocks.Count, blocks.Distinct().Count());
+            blocks.ForEach(block => Module1.free((void*)block));
 
             Assert.Equal(0, Module1.bzl(Module1.rh, 907u, 1, 0));
             Assert.False(KeyExists(HKCU, "Software\\RegistrarTest\\Gone"));
