@@ -9,7 +9,7 @@ internal static unsafe class Program {
     };
 
     private static void Main() {
-        System.Console.WriteLine("module object lock count: " + Module1.GetModuleRefCount((ATL.CAtlModule*)Module1.rh));
+        System.Console.WriteLine("module object lock count: " + Module1.GetModuleRefCount((ATL.CAtlModule*)Module1.atlModule));
         System.Console.WriteLine("startup state: " + Module1.__native_startup_state);
 
         foreach (var register in registrars) {
@@ -50,13 +50,13 @@ internal static unsafe class Program {
         var server = new System.Uri("smtp://mail.example.com");
         Module1.GetCredentialCache(Handle<im>(cache)).Add(server, "Basic", Module1.GetCredentialHandle(Handle<ir>(credential)));
         Print("CredentialCache", "Basic for " + server.Host + ": " + Module1.GetCredentialCache(Handle<im>(cache)).GetCredential(server, "Basic").UserName);
-        System.Console.WriteLine("module object lock count with the components alive: " + Module1.GetModuleRefCount((ATL.CAtlModule*)Module1.rh));
+        System.Console.WriteLine("module object lock count with the components alive: " + Module1.GetModuleRefCount((ATL.CAtlModule*)Module1.atlModule));
 
         foreach (void* component in new[] { (nint)address, (nint)contentType, (nint)smtp, (nint)attachment, (nint)message, (nint)error, (nint)mapiMessage, (nint)session, (nint)mapi, (nint)credential, (nint)cache }) {
             void** vtable = (void**)*(int*)component;
             ((delegate*<void*, uint>)vtable[2])(component);
         }
-        System.Console.WriteLine("module object lock count after releasing them: " + Module1.GetModuleRefCount((ATL.CAtlModule*)Module1.rh));
+        System.Console.WriteLine("module object lock count after releasing them: " + Module1.GetModuleRefCount((ATL.CAtlModule*)Module1.atlModule));
 
         foreach (var register in registrars) {
             Check("unregister", register(0));

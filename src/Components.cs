@@ -46,18 +46,18 @@ internal partial class Module1 {
     private static unsafe class ComponentTables {
         internal static readonly ComponentClass[] Classes = {
             new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetMailAddress, AddRef = (void*)(delegate*<ATL.ju*, uint>)&AddRef,
-                CreateHandle = (void*)(delegate*<d*, d*>)&AllocateHandle, ReleaseHandle = (void*)(delegate*<INetMailAddressImpl*, void>)&ReleaseMailAddressHandle },
+                CreateHandle = (void*)(delegate*<gcroot*, gcroot*>)&AllocateHandle, ReleaseHandle = (void*)(delegate*<INetMailAddressImpl*, void>)&ReleaseMailAddressHandle },
             new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetContentType, AddRef = (void*)(delegate*<ATL.ho*, uint>)&AddRef,
-                CreateHandle = (void*)(delegate*<d*, d*>)&AllocateHandle, ReleaseHandle = (void*)(delegate*<INetContentTypeImpl*, void>)&ReleaseContentTypeHandle },
+                CreateHandle = (void*)(delegate*<gcroot*, gcroot*>)&AllocateHandle, ReleaseHandle = (void*)(delegate*<INetContentTypeImpl*, void>)&ReleaseContentTypeHandle },
             new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetSmtpClient, AddRef = (void*)(delegate*<ATL.kx*, uint>)&AddRef,
-                AggregateAddRef = (void*)(delegate*<ATL.ky*, uint>)&AddRef, CreateHandle = (void*)(delegate*<d*, d*>)&AllocateHandle,
+                AggregateAddRef = (void*)(delegate*<ATL.ky*, uint>)&AddRef, CreateHandle = (void*)(delegate*<gcroot*, gcroot*>)&AllocateHandle,
                 FinalConstruct = (void*)(delegate*<INetSmtpClientImpl*, int>)&CreateSmtpClientHandle,
                 AggregateFinalConstruct = (void*)(delegate*<ATL.ky*, int>)&CreateSmtpClientField,
                 ReleaseHandle = (void*)(delegate*<INetSmtpClientImpl*, void>)&ReleaseSmtpClientHandle },
             new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetAttachment, AddRef = (void*)(delegate*<ATL.gj*, uint>)&AddRef,
-                CreateHandle = (void*)(delegate*<d*, d*>)&AllocateHandle, ReleaseHandle = (void*)(delegate*<INetAttachmentImpl*, void>)&ReleaseAttachmentHandle },
+                CreateHandle = (void*)(delegate*<gcroot*, gcroot*>)&AllocateHandle, ReleaseHandle = (void*)(delegate*<INetAttachmentImpl*, void>)&ReleaseAttachmentHandle },
             new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetMailMessage, AddRef = (void*)(delegate*<ATL.it*, uint>)&AddRef,
-                AggregateAddRef = (void*)(delegate*<ATL.iw*, uint>)&AddRef, CreateHandle = (void*)(delegate*<d*, d*>)&AllocateHandle,
+                AggregateAddRef = (void*)(delegate*<ATL.iw*, uint>)&AddRef, CreateHandle = (void*)(delegate*<gcroot*, gcroot*>)&AllocateHandle,
                 FinalConstruct = (void*)(delegate*<INetMailMessageImpl*, int>)&ConstructMailMessage,
                 ReleaseHandle = (void*)(delegate*<INetMailMessageImpl*, void>)&ReleaseMailMessageHandle },
             new ComponentClass { Size = 16, CountOffset = 8, Iid = IID_INetMailError, AddRef = (void*)(delegate*<ATL.ew*, uint>)&AddRef,
@@ -180,7 +180,7 @@ internal partial class Module1 {
             *(int*)inner = (int)ComponentTables.Vtables[(int)kind * 3 + 2];
             *(int*)(inner + cls.CountOffset) = (int)pv;
         }
-        IncrementModuleRefCount((ATL.CAtlModule*)rh);
+        IncrementModuleRefCount((ATL.CAtlModule*)atlModule);
         if (cls.CreateHandle != null) {
             ((delegate*<void*, void*>)cls.CreateHandle)((void*)(inner + 12));
         }
@@ -204,7 +204,7 @@ internal partial class Module1 {
         if (releaseHandle != null) {
             ((delegate*<void*, void>)releaseHandle)((void*)inner);
         }
-        DecrementModuleLockCount((CModNetModule*)rh);
+        DecrementModuleLockCount((CModNetModule*)atlModule);
         delete((void*)self);
     }
     private static unsafe int ConstructMailMessage(INetMailMessageImpl* self) {

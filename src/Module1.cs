@@ -2,17 +2,17 @@ internal partial class Module1 {
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static int exitStarted;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static b.Progress.State startupProgress;
+    internal static CrtImplementationDetails.Progress.State startupProgress;
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static bool exitCallbackDone;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static b.Progress.State unloadProgress;
+    internal static CrtImplementationDetails.Progress.State unloadProgress;
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static int unloadEventsRegistered;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static b.Progress.State registerProgress;
+    internal static CrtImplementationDetails.Progress.State registerProgress;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static b.Progress.State shutdownProgress;
+    internal static CrtImplementationDetails.Progress.State shutdownProgress;
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static uint __exit_list_size_app_domain;
     [System.Runtime.CompilerServices.FixedAddressValueType]
@@ -852,7 +852,7 @@ internal partial class Module1 {
     /// </summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool NeedsInitialization() {
-        return (bts() && !nh) || (btt() && !nj && __native_startup_state == __enative_startup_state.__uninitialized);
+        return (HasPerProcess() && !initializedPerProcess) || (HasNative() && !initializedNative && __native_startup_state == __enative_startup_state.__uninitialized);
     }
 
     internal static void ClearUnloadEventsRegistered() {
@@ -865,32 +865,32 @@ internal partial class Module1 {
         exitCallbackDone = false;
     }
     internal static void ClearRegisterProgress() {
-        registerProgress = b.Progress.State.Uninitialized;
+        registerProgress = CrtImplementationDetails.Progress.State.Uninitialized;
     }
     internal static void ClearUnloadProgress() {
-        unloadProgress = b.Progress.State.Uninitialized;
+        unloadProgress = CrtImplementationDetails.Progress.State.Uninitialized;
     }
     internal static void ClearShutdownProgress() {
-        shutdownProgress = b.Progress.State.Uninitialized;
+        shutdownProgress = CrtImplementationDetails.Progress.State.Uninitialized;
     }
     internal static void ClearStartupProgress() {
-        startupProgress = b.Progress.State.Uninitialized;
+        startupProgress = CrtImplementationDetails.Progress.State.Uninitialized;
     }
     /// <summary>
     /// Sets the load-failure message before the call, so any exception from the call is reported
     /// with this text by Initialize.
     /// </summary>
-    internal static unsafe void InitializeDefaultAppDomain(b.LanguageSupport* support) {
-        SetHandleTarget((d*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        btv();
+    internal static unsafe void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* support) {
+        SetHandleTarget((gcroot*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        DoCallBackInDefaultDomain();
     }
     /// <summary>
     /// The message is stored in the language-support handle first, so a failure during registration
     /// is reported with this text.
     /// </summary>
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void RegisterUnloadEvents(b.LanguageSupport* support) {
-        SetHandleTarget((d*)support, "The C++ module failed to load during registration for the unload events.\n");
+    internal static unsafe void RegisterUnloadEvents(CrtImplementationDetails.LanguageSupport* support) {
+        SetHandleTarget((gcroot*)support, "The C++ module failed to load during registration for the unload events.\n");
         // DomainUnload will run when the domain unloads. It does nothing until
         // unloadEventsRegistered is non-zero.
         RegisterModuleUninitializer(new System.EventHandler(DomainUnload));
@@ -904,15 +904,15 @@ internal partial class Module1 {
     /// </summary>
     internal static unsafe int DefaultDomainExitCallback(void* cookie) {
         _exit_callback();
-        nh = false;
+        initializedPerProcess = false;
         // _cexit runs only when the flag shows this path owns the native C runtime startup.
         // Resetting the state to uninitialized afterwards lets a later load start the CRT again.
-        if (nn) {
+        if (initializedNativeFromStart) {
             _cexit();
             __native_startup_state = __enative_startup_state.__uninitialized;
-            nn = false;
+            initializedNativeFromStart = false;
         }
-        nj = false;
+        initializedNative = false;
         return 0;
     }
     /// <summary>
@@ -925,12 +925,12 @@ internal partial class Module1 {
         // The exchange lets only one caller through, so the exit callbacks run at most once per
         // domain even if unload is signalled more than once.
         if (unloadEventsRegistered != 0 && System.Threading.Interlocked.Exchange(ref exitStarted, 1) == 0) {
-            // nk counts the initialized domains. The process-wide teardown (bum) runs only for the
+            // domainCount counts the initialized domains. The process-wide teardown (UninitializeDefaultDomain) runs only for the
             // domain that brings the count to zero.
-            bool lastDomain = System.Threading.Interlocked.Decrement(ref nk) == 0;
+            bool lastDomain = System.Threading.Interlocked.Decrement(ref domainCount) == 0;
             _app_exit_callback();
             if (lastDomain) {
-                bum();
+                UninitializeDefaultDomain();
             }
         }
     }
@@ -941,13 +941,13 @@ internal partial class Module1 {
     /// </summary>
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void Cleanup(b.LanguageSupport* support, System.Exception innerException) {
+    internal static unsafe void Cleanup(CrtImplementationDetails.LanguageSupport* support, System.Exception innerException) {
         try {
             // Mirrors DomainUnload: the process-wide teardown runs only for the last domain.
-            bool lastDomain = System.Threading.Interlocked.Decrement(ref nk) == 0;
+            bool lastDomain = System.Threading.Interlocked.Decrement(ref domainCount) == 0;
             RunAppExitCallback();
             if (lastDomain) {
-                bum();
+                UninitializeDefaultDomain();
             }
         }
         catch (System.Exception ex) {
@@ -964,23 +964,23 @@ internal partial class Module1 {
     /// </summary>
     [System.Diagnostics.DebuggerStepThrough]
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal static unsafe void Initialize(b.LanguageSupport* support) {
+    internal static unsafe void Initialize(CrtImplementationDetails.LanguageSupport* support) {
         bool flag = false;
         System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
         try {
             // The default failure message. Later steps can overwrite it with a more specific one,
             // and the catch blocks report whatever text is stored last.
-            SetHandleTarget((d*)support, "The C++ module failed to load.\n");
+            SetHandleTarget((gcroot*)support, "The C++ module failed to load.\n");
             System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
             // The try block is left empty on purpose. Only the finally block matters: code in a
             // constrained finally is not interrupted by thread aborts.
             try {
             }
             finally {
-                System.Threading.Interlocked.Increment(ref nk);
+                System.Threading.Interlocked.Increment(ref domainCount);
                 flag = true;
             }
-            buj(support);
+            RunLoadPhases(support);
         }
         catch (System.Exception ex) {
             // Cleanup runs only if the count was actually raised. Otherwise the domain count would
@@ -990,32 +990,32 @@ internal partial class Module1 {
             }
             // The message reported is the one from the last step that stored text in the handle,
             // so it names the phase that failed.
-            ThrowModuleLoadException(GetHandleTarget((d*)support), ex);
+            ThrowModuleLoadException(GetHandleTarget((gcroot*)support), ex);
         }
         catch {
             if (flag) {
                 Cleanup(support, null);
             }
-            ThrowModuleLoadException(GetHandleTarget((d*)support), null);
+            ThrowModuleLoadException(GetHandleTarget((gcroot*)support), null);
         }
     }
     /// <summary>
     /// Allocates an empty GC handle. Later steps store their failure text in it through
     /// SetHandleTarget.
     /// </summary>
-    internal static unsafe b.LanguageSupport* ConstructLanguageSupport(b.LanguageSupport* support) {
-        AllocateHandle((d*)support);
+    internal static unsafe CrtImplementationDetails.LanguageSupport* ConstructLanguageSupport(CrtImplementationDetails.LanguageSupport* support) {
+        AllocateHandle((gcroot*)support);
         return support;
     }
-    internal static unsafe void DestructLanguageSupport(b.LanguageSupport* support) {
-        FreeHandle((d*)support);
+    internal static unsafe void DestructLanguageSupport(CrtImplementationDetails.LanguageSupport* support) {
+        FreeHandle((gcroot*)support);
     }
     /// <summary>
     /// The handle is created with a null target and saved as a 32-bit value in the first word of
     /// the record. This layout assumes a 32-bit process.
     /// </summary>
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe d* AllocateHandle(d* self) {
+    internal static unsafe gcroot* AllocateHandle(gcroot* self) {
         System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(int*)self = (int)intPtr.ToPointer();
         return self;
@@ -1025,7 +1025,7 @@ internal partial class Module1 {
     /// handle.
     /// </summary>
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeHandle(d* self) {
+    internal static unsafe void FreeHandle(gcroot* self) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
@@ -1036,13 +1036,13 @@ internal partial class Module1 {
     /// text without being updated.
     /// </summary>
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe d* SetHandleTarget(d* self, string text) {
+    internal static unsafe gcroot* SetHandleTarget(gcroot* self, string text) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Target = (object)text;
         return self;
     }
-    internal static unsafe string GetHandleTarget(d* self) {
+    internal static unsafe string GetHandleTarget(gcroot* self) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         return (string)handle.Target;
@@ -1062,7 +1062,7 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool HasAppDomainHandle() {
-        return buz() != null;
+        return GetAppDomainLock() != null;
     }
     /// <summary>
     /// On first use the lock object is created and the atexit reference count starts at zero. Every
@@ -1073,7 +1073,7 @@ internal partial class Module1 {
         if (!HasAppDomainHandle()) {
             object lockObject = new object();
             appDomainHandle = null;
-            buy(lockObject);
+            SetAppDomainLock(lockObject);
             atexitRefCount = 0;
         }
         atexitRefCount = atexitRefCount + 1;
@@ -1087,7 +1087,7 @@ internal partial class Module1 {
     internal static bool TryEnterAppDomainLock() {
         bool entered = false;
         if (HasAppDomainHandle()) {
-            System.Threading.Monitor.Enter(buz());
+            System.Threading.Monitor.Enter(GetAppDomainLock());
             entered = true;
         }
         return entered;
@@ -1097,7 +1097,7 @@ internal partial class Module1 {
     internal static bool TryExitAppDomainLock() {
         bool exited = false;
         if (HasAppDomainHandle()) {
-            System.Threading.Monitor.Exit(buz());
+            System.Threading.Monitor.Exit(GetAppDomainLock());
             exited = true;
         }
         return exited;
@@ -1116,7 +1116,7 @@ internal partial class Module1 {
     internal static void ReleaseAtexitReference() {
         atexitRefCount = atexitRefCount - 1;
         if (atexitRefCount == 0) {
-            bva();
+            FreeAppDomainLock();
         }
     }
     /// <summary>
@@ -1131,9 +1131,9 @@ internal partial class Module1 {
         // treat 0 as failure.
         if (EnsureAppDomainHandleAndCheck()) {
             System.IntPtr intPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
-            ns = (void**)_encode_pointer(intPtr.ToPointer());
-            nt = ns;
-            nr = 32u;
+            __onexitbegin_m = (void**)_encode_pointer(intPtr.ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32u;
             result = 1;
         }
         return result;
@@ -1154,7 +1154,7 @@ internal partial class Module1 {
     }
     [System.Diagnostics.DebuggerStepThrough]
     internal static System.ModuleHandle GetThisModuleHandle() {
-        return typeof(b.ThisModule).Module.ModuleHandle;
+        return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
     }
     /// <summary>
     /// The argument holds a metadata method token, not a callable address. It is resolved against
@@ -1168,7 +1168,7 @@ internal partial class Module1 {
         return (delegate*<void*>)functionPointer.ToPointer();
     }
     internal static unsafe void DestroyModule(CModNetModule* module) {
-        bvx((ATL.ai*)module);
+        DestroyAtlDllModule((ATL.CAtlDllModuleT*)module);
     }
     internal static unsafe void DestroyApp(CModNetApp* app) {
         AppDestruct((CPiApp*)app);
@@ -1183,8 +1183,8 @@ internal partial class Module1 {
     internal static unsafe int ExitApp(CModNetApp* app) {
         return WinAppExitInstance((CWinApp*)app);
     }
-    internal static unsafe void DestroyAtlModule(ATL.aj* module) {
-        bwv((ATL.CAtlModule*)module);
+    internal static unsafe void DestroyAtlModule(ATL.CAtlModuleT* module) {
+        TermAtlModule((ATL.CAtlModule*)module);
     }
     internal static unsafe void DumpObject(CObject* instance, CDumpContext* dc) { }
     internal static unsafe void AssertObjectValid(CObject* instance) { }
@@ -1301,7 +1301,7 @@ internal partial class Module1 {
         *(sbyte*)((nint)self + 4) = 0;
     }
     internal static unsafe void DestroyCAtlModule(ATL.CAtlModule* module) {
-        bwv(module);
+        TermAtlModule(module);
     }
     internal static unsafe int GetModuleRefCount(ATL.CAtlModule* module) {
         return *(int*)((nint)module + 8);
@@ -1747,7 +1747,7 @@ internal partial class Module1 {
         return (int)result;
     }
     internal static unsafe void RegisterAtexitCleanup() {
-        _atexit_m((delegate*<void>)(&bzp));
+        _atexit_m((delegate*<void>)(&DestroyNativeStatics));
     }
     internal static unsafe void FreeDispIdString(ATL.CComTypeInfoHolder.stringdispid* self) {
         SysFreeString((char*)*(int*)self);
@@ -1790,7 +1790,7 @@ internal partial class Module1 {
     /// unregistered.
     /// </summary>
     internal static int RegisterMailComponent(int bRegister) {
-        return bzl(rh, 107u, bRegister, 0);
+        return bzl(atlModule, 107u, bRegister, 0);
     }
     /// <summary>
     /// The SMTP status code is stored at byte offset 40 of the error object.
@@ -1872,7 +1872,7 @@ internal partial class Module1 {
         ReleaseException((CPiException*)self);
     }
     internal static int UnregisterMailComponent(int bRegister) {
-        return bzl(rh, 106u, bRegister, 0);
+        return bzl(atlModule, 106u, bRegister, 0);
     }
     /// <summary>
     /// The wrapped managed object sits behind a GC handle at byte offset 12 of the COM object.
@@ -1942,7 +1942,7 @@ internal partial class Module1 {
         *(int*)field = 0;
     }
     internal static int RegisterAttachmentComponent(int bRegister) {
-        return bzl(rh, 105u, bRegister, 0);
+        return bzl(atlModule, 105u, bRegister, 0);
     }
     internal static unsafe char* GetContentTypeDescription() {
         return (char*)0;
@@ -1991,13 +1991,13 @@ internal partial class Module1 {
         *(int*)field = 0;
     }
     internal static int RegisterContentTypeComponent(int bRegister) {
-        return bzl(rh, 103u, bRegister, 0);
+        return bzl(atlModule, 103u, bRegister, 0);
     }
     internal static int RegisterNetworkCredentialComponent(int bRegister) {
-        return bzl(rh, 111u, bRegister, 0);
+        return bzl(atlModule, 111u, bRegister, 0);
     }
     internal static int RegisterCredentialCacheComponent(int bRegister) {
-        return bzl(rh, 112u, bRegister, 0);
+        return bzl(atlModule, 112u, bRegister, 0);
     }
     internal static unsafe void SetNetworkCredentialValue(INetNetworkCredentialImpl* self, System.Net.NetworkCredential Value) {
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 12));
@@ -2191,7 +2191,7 @@ internal partial class Module1 {
         return self;
     }
     internal static int RegisterAddressComponent(int bRegister) {
-        return bzl(rh, 102u, bRegister, 0);
+        return bzl(atlModule, 102u, bRegister, 0);
     }
     internal static unsafe void SetMailAddressValue(INetMailAddressImpl* self, System.Net.Mail.MailAddress Value) {
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 12));
@@ -2347,7 +2347,7 @@ internal partial class Module1 {
         *(int*)field = 0;
     }
     internal static int RegisterSmtpClientComponent(int bRegister) {
-        return bzl(rh, 104u, bRegister, 0);
+        return bzl(atlModule, 104u, bRegister, 0);
     }
     /// <summary>
     /// Creates a SmtpClient with default settings and places it behind the handle at offset 12. The
@@ -2670,10 +2670,10 @@ internal partial class Module1 {
         return self;
     }
     internal static int RegisterMapiComponent(int bRegister) {
-        return bzl(rh, 110u, bRegister, 0);
+        return bzl(atlModule, 110u, bRegister, 0);
     }
     internal static int RegisterMapiSessionComponent(int bRegister) {
-        return bzl(rh, 109u, bRegister, 0);
+        return bzl(atlModule, 109u, bRegister, 0);
     }
     internal static unsafe void FreeSbyteString(sbyte** Value) {
         uint text = (uint)(*(int*)Value);
@@ -2767,7 +2767,7 @@ internal partial class Module1 {
         ReleaseException((CPiException*)self);
     }
     internal static int RegisterMapiMessageComponent(int bRegister) {
-        return bzl(rh, 108u, bRegister, 0);
+        return bzl(atlModule, 108u, bRegister, 0);
     }
     /// <summary>
     /// The three string properties live in fields at offsets 28, 32 and 36. The same get and set

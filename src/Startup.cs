@@ -14,19 +14,19 @@ internal partial class Module1 {
     internal static uint __native_vcclrit_reason = uint.MaxValue;
     internal static __enative_startup_state __native_startup_state;
     /// <summary>Per-process initialization is done.</summary>
-    internal static bool nh;
+    internal static bool initializedPerProcess;
     /// <summary>Native initialization is done.</summary>
-    internal static bool nj;
+    internal static bool initializedNative;
     /// <summary>Native initialization was done by this module's start, so its teardown runs _cexit.</summary>
-    internal static bool nn;
+    internal static bool initializedNativeFromStart;
     /// <summary>The number of initialized domains.</summary>
-    internal static int nk;
+    internal static int domainCount;
     /// <summary>The process exit list: its begin and end, both encoded, and its size in 4-byte slots.</summary>
-    internal static unsafe void** ns;
-    internal static unsafe void** nt;
-    internal static uint nr;
+    internal static unsafe void** __onexitbegin_m;
+    internal static unsafe void** __onexitend_m;
+    internal static uint __exit_list_size;
     /// <summary>The module object, a CModNetModule in host memory.</summary>
-    internal static nint rh;
+    internal static nint atlModule;
     /// <summary>The application object and the DllMain notifier record, in host memory.</summary>
     internal static unsafe CModNetApp* application;
     internal static unsafe PostDllMain* postDllMain;
@@ -49,7 +49,7 @@ internal partial class Module1 {
     /// </summary>
     [System.Runtime.CompilerServices.ModuleInitializer]
     internal static unsafe void ModuleStart() {
-        b.LanguageSupport support;
+        CrtImplementationDetails.LanguageSupport support;
         ConstructLanguageSupport(&support);
         try {
             Initialize(&support);
@@ -63,45 +63,45 @@ internal partial class Module1 {
     /// native initializers queue their exit routines on, so it has whenever the native phase has.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool bts() {
-        return btt();
+    internal static bool HasPerProcess() {
+        return HasNative();
     }
     /// <summary>
     /// Whether the module has native initialization to do: native statics to construct.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool btt() {
+    internal static bool HasNative() {
         return nativeInitializers.Length != 0;
     }
     /// <summary>
     /// Runs DefaultDomainCallback in the default domain, the only one this process has.
     /// </summary>
-    internal static unsafe void btv() {
+    internal static unsafe void DoCallBackInDefaultDomain() {
         Marshal.ThrowExceptionForHR(DefaultDomainCallback(null));
     }
     /// <summary>
     /// The load sequence. Each phase stores its failure text first, so a failure is reported with
     /// the text of the phase that raised it.
     /// </summary>
-    internal static unsafe void buj(b.LanguageSupport* support) {
+    internal static unsafe void RunLoadPhases(CrtImplementationDetails.LanguageSupport* support) {
         if (!CanRunManagedInitializer()) {
             throw new System.InvalidOperationException("The module cannot start while a native DllMain notification runs.");
         }
         if (NeedsInitialization()) {
             InitializeDefaultAppDomain(support);
         }
-        if (bts() && !nh) {
-            SetHandleTarget((d*)support, "The C++ module failed to load during process initialization.\n");
-            registerProgress = b.Progress.State.Started;
+        if (HasPerProcess() && !initializedPerProcess) {
+            SetHandleTarget((gcroot*)support, "The C++ module failed to load during process initialization.\n");
+            registerProgress = CrtImplementationDetails.Progress.State.Started;
             if (_initatexit_m() == 0) {
                 throw new System.InvalidOperationException("The process exit list could not be set up.");
             }
-            nh = true;
-            registerProgress = b.Progress.State.Completed;
+            initializedPerProcess = true;
+            registerProgress = CrtImplementationDetails.Progress.State.Completed;
         }
-        if (btt() && !nj) {
-            SetHandleTarget((d*)support, "The C++ module failed to load during native initialization.\n");
-            startupProgress = b.Progress.State.Started;
+        if (HasNative() && !initializedNative) {
+            SetHandleTarget((gcroot*)support, "The C++ module failed to load during native initialization.\n");
+            startupProgress = CrtImplementationDetails.Progress.State.Started;
             if (__native_startup_state == __enative_startup_state.__initializing) {
                 throw new System.InvalidOperationException("The native statics are already being initialized.");
             }
@@ -109,20 +109,20 @@ internal partial class Module1 {
                 __native_startup_state = __enative_startup_state.__initializing;
                 _initterm_m(nativeInitializers);
                 __native_startup_state = __enative_startup_state.__initialized;
-                nn = true;
+                initializedNativeFromStart = true;
             }
-            nj = true;
-            startupProgress = b.Progress.State.Completed;
+            initializedNative = true;
+            startupProgress = CrtImplementationDetails.Progress.State.Completed;
         }
-        SetHandleTarget((d*)support, "The C++ module failed to load during appdomain initialization.\n");
+        SetHandleTarget((gcroot*)support, "The C++ module failed to load during appdomain initialization.\n");
         _initterm_m(appDomainInitializers);
-        shutdownProgress = b.Progress.State.Started;
+        shutdownProgress = CrtImplementationDetails.Progress.State.Started;
         _initatexit_app_domain();
-        shutdownProgress = b.Progress.State.Completed;
-        unloadProgress = b.Progress.State.Started;
+        shutdownProgress = CrtImplementationDetails.Progress.State.Completed;
+        unloadProgress = CrtImplementationDetails.Progress.State.Started;
         RegisterUnloadEvents(support);
         unloadEventsRegistered = 1;
-        unloadProgress = b.Progress.State.Completed;
+        unloadProgress = CrtImplementationDetails.Progress.State.Completed;
     }
     /// <summary>
     /// Runs a table of initializers, resolving each method token as the runtime does.
@@ -135,19 +135,19 @@ internal partial class Module1 {
     /// <summary>
     /// The process-wide teardown, run when the last domain goes: only when anything was set up.
     /// </summary>
-    internal static unsafe void bum() {
-        if ((bts() && nh) || (btt() && nj)) {
+    internal static unsafe void UninitializeDefaultDomain() {
+        if ((HasPerProcess() && initializedPerProcess) || (HasNative() && initializedNative)) {
             DefaultDomainExitCallback(null);
         }
     }
-    internal static object buz() {
+    internal static object GetAppDomainLock() {
         System.ValueType handle = GetAppDomainHandleValue();
         return handle != null ? ((GCHandle)handle).Target : null;
     }
-    internal static unsafe void buy(object lockObject) {
+    internal static unsafe void SetAppDomainLock(object lockObject) {
         appDomainHandle = GCHandle.ToIntPtr(GCHandle.Alloc(lockObject)).ToPointer();
     }
-    internal static unsafe void bva() {
+    internal static unsafe void FreeAppDomainLock() {
         if (appDomainHandle != null) {
             GCHandle.FromIntPtr(new System.IntPtr(appDomainHandle)).Free();
             appDomainHandle = null;
@@ -162,19 +162,19 @@ internal partial class Module1 {
         bool locked = false;
         try {
             locked = TryEnterAppDomainLock();
-            if (ns == null) {
+            if (__onexitbegin_m == null) {
                 return -1;
             }
-            void** begin = (void**)_decode_pointer(ns);
-            uint used = (uint)((nint)_decode_pointer(nt) - (nint)begin);
-            if (used + (uint)sizeof(void*) > nr * 4u) {
-                begin = (void**)Marshal.ReAllocHGlobal((System.IntPtr)begin, (System.IntPtr)(nr * 8u)).ToPointer();
-                nr *= 2u;
-                ns = (void**)_encode_pointer(begin);
+            void** begin = (void**)_decode_pointer(__onexitbegin_m);
+            uint used = (uint)((nint)_decode_pointer(__onexitend_m) - (nint)begin);
+            if (used + (uint)sizeof(void*) > __exit_list_size * 4u) {
+                begin = (void**)Marshal.ReAllocHGlobal((System.IntPtr)begin, (System.IntPtr)(__exit_list_size * 8u)).ToPointer();
+                __exit_list_size *= 2u;
+                __onexitbegin_m = (void**)_encode_pointer(begin);
             }
             void** end = (void**)((nint)begin + used);
             *end = _encode_pointer(func);
-            nt = (void**)_encode_pointer(end + 1);
+            __onexitend_m = (void**)_encode_pointer(end + 1);
             return 0;
         }
         finally {
@@ -184,7 +184,7 @@ internal partial class Module1 {
         }
     }
     internal static unsafe void _exit_callback() {
-        if (RunExitList(ref ns, ref nt, ref nr)) {
+        if (RunExitList(ref __onexitbegin_m, ref __onexitend_m, ref __exit_list_size)) {
             exitCallbackDone = true;
         }
     }
@@ -226,7 +226,7 @@ internal partial class Module1 {
     /// application object and the DllMain notifier, which sends the attach.
     /// </summary>
     internal static unsafe void ConstructNativeStatics() {
-        fixed (char* path = typeof(b.ThisModule).Assembly.Location) {
+        fixed (char* path = typeof(CrtImplementationDetails.ThisModule).Assembly.Location) {
             LoadLibraryW(path);
         }
         nint module = (nint)@new(44u);
@@ -239,7 +239,7 @@ internal partial class Module1 {
             _com_issue_error(hr);
         }
         *(byte*)(module + 40) = 1;
-        rh = module;
+        atlModule = module;
         application = (CModNetApp*)@new((uint)sizeof(CModNetApp));
         AppConstruct((CPiApp*)application);
         postDllMain = InitPostDllMain((PostDllMain*)@new((uint)sizeof(PostDllMain)));
@@ -248,7 +248,7 @@ internal partial class Module1 {
     /// The exit routine that RegisterAtexitCleanup queues: tears the native statics down in the
     /// reverse order of their construction.
     /// </summary>
-    internal static unsafe void bzp() {
+    internal static unsafe void DestroyNativeStatics() {
         ReleasePostDllMain(postDllMain);
         delete(postDllMain);
         postDllMain = null;
@@ -256,17 +256,17 @@ internal partial class Module1 {
         DestroyApp(application);
         delete(application);
         application = null;
-        DestroyModule((CModNetModule*)rh);
-        delete((void*)rh);
-        rh = 0;
+        DestroyModule((CModNetModule*)atlModule);
+        delete((void*)atlModule);
+        atlModule = 0;
     }
-    internal static unsafe void bvx(ATL.ai* module) {
-        DestroyAtlModule((ATL.aj*)module);
+    internal static unsafe void DestroyAtlDllModule(ATL.CAtlDllModuleT* module) {
+        DestroyAtlModule((ATL.CAtlModuleT*)module);
     }
     /// <summary>
     /// Undoes what the module object's construction set up: its critical section and its size.
     /// </summary>
-    internal static unsafe void bwv(ATL.CAtlModule* module) {
+    internal static unsafe void TermAtlModule(ATL.CAtlModule* module) {
         DeleteAutoCriticalSection((ATL.CComAutoDeleteCriticalSection*)((nint)module + 16));
         *(int*)((nint)module + 4) = 0;
     }

@@ -15,7 +15,7 @@ using System.Runtime.InteropServices;
 /// <summary>A string of the maker's framework: a 4-byte slot holding a UTF-16 string.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct NativeValue { }
 /// <summary>The GC handle slot that the language support and other records start with.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct d { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct gcroot { }
 /// <summary>Whether the instance is a module DLL, then the instance handle.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PostDllMain { }
 internal struct PostRawDllMain { }
@@ -109,7 +109,7 @@ internal struct INetNetworkCredentialImpl { }
 internal struct INetSmtpClientImpl { }
 internal struct IStringList { }
 
-namespace b {
+namespace CrtImplementationDetails {
     /// <summary>Holds the GC handle whose target is the text reported when a load phase fails.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct LanguageSupport { }
     internal static class Progress {
@@ -139,8 +139,8 @@ namespace ATL {
         /// <summary>The position, the size in characters and the buffer.</summary>
         [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct CParseBuffer { }
     }
-    internal struct ai { }
-    internal struct aj { }
+    internal struct CAtlDllModuleT { }
+    internal struct CAtlModuleT { }
     /// <summary>A critical section pointer and whether it is held.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct bi { }
     [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct bl { }

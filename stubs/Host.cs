@@ -2,10 +2,10 @@
 // take managed objects or raise managed exceptions and so cannot live in the native stand-in.
 internal partial class Module1 {
     public static partial void ThrowModuleLoadException(string message, System.Exception innerException) {
-        throw new b.ModuleLoadException(message, innerException);
+        throw new CrtImplementationDetails.ModuleLoadException(message, innerException);
     }
     public static partial void ThrowNestedModuleLoadException(System.Exception innerException, System.Exception nestedException) {
-        throw new b.ModuleLoadException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+        throw new CrtImplementationDetails.ModuleLoadException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
     }
     /// <summary>Runs the handler once when the domain unloads or the process exits, whichever comes first.</summary>
     public static partial void RegisterModuleUninitializer(System.EventHandler handler) {
@@ -26,7 +26,7 @@ internal partial class Module1 {
     }
 }
 
-namespace b {
+namespace CrtImplementationDetails {
     /// <summary>Raised when a load phase of the module fails; the message names the phase.</summary>
     internal sealed class ModuleLoadException : System.Exception {
         internal ModuleLoadException(string message, System.Exception innerException, System.Exception nestedException = null)

@@ -35,7 +35,7 @@ public unsafe class ComponentTests {
     static int Query(nint obj, Guid iid, int* ppv) =>
         ((delegate*<void*, _GUID*, void**, int>)Vtable(obj)[0])((void*)obj, (_GUID*)&iid, (void**)ppv);
     static uint Release(nint obj) => ((delegate*<void*, uint>)Vtable(obj)[2])((void*)obj);
-    static int LockCount() => Module1.GetModuleRefCount((ATL.CAtlModule*)Module1.rh);
+    static int LockCount() => Module1.GetModuleRefCount((ATL.CAtlModule*)Module1.atlModule);
     static object Target(nint slot) => GCHandle.FromIntPtr((IntPtr)(*(int*)slot)).Target;
 
     // A test-made object in host memory: its vtable, how many AddRef and Release calls it had, and
