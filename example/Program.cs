@@ -3,7 +3,7 @@
 internal static unsafe class Program {
     private static readonly System.Func<int, int>[] registrars = {
         Module1.RegisterAddressComponent, Module1.RegisterContentTypeComponent, Module1.RegisterSmtpClientComponent,
-        Module1.RegisterAttachmentComponent, Module1.UnregisterMailComponent, Module1.RegisterMailComponent,
+        Module1.RegisterAttachmentComponent, Module1.RegisterMailMessageComponent, Module1.RegisterMailErrorComponent,
         Module1.RegisterMapiMessageComponent, Module1.RegisterMapiSessionComponent, Module1.RegisterMapiComponent,
         Module1.RegisterNetworkCredentialComponent, Module1.RegisterCredentialCacheComponent,
     };

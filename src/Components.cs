@@ -4,7 +4,7 @@
 // pointer at +0 (a 4-byte slot), its reference count where its class's AddRef counts (+4, or +8 for
 // MailError and Mapi, whose +4 belongs to a second base and stays zero here), the GC handle of the
 // wrapped System.Net object at +12 for the wrapper classes; the MAPI message keeps its attachment
-// array (ATL.lk, the 16 bytes before its strings) at +12 and its three NativeValue strings at +28,
+// array (ATL.CAtlArray, the 16 bytes before its strings) at +12 and its three NativeValue strings at +28,
 // +32 and +36. An aggregated object (CComAggObject) keeps its own count at +4 and the contained
 // object at +12, whose count slot holds the outer unknown.
 // A vtable holds QueryInterface, AddRef and Release, then the index of the object's class.
@@ -222,7 +222,7 @@ internal partial class Module1 {
         return 0;
     }
     private static unsafe void DestructMapiMessage(INetMapiMessageImpl* self) {
-        ResetAtlArray((ATL.lk*)((nint)self + 12));
+        ResetAtlArray((ATL.CAtlArray*)((nint)self + 12));
         for (int offset = 28; offset <= 36; offset += 4) {
             NativeValueDestruct((NativeValue*)((nint)self + offset));
         }

@@ -640,7 +640,7 @@ internal partial class Module1 {
     [System.Runtime.InteropServices.DllImport("winhost", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    public static extern unsafe char* StringGetString(ATL.ck* text);
+    public static extern unsafe char* StringGetString(ATL.CStringW* text);
     [System.Runtime.InteropServices.DllImport("winhost", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -684,7 +684,7 @@ internal partial class Module1 {
     [System.Runtime.InteropServices.DllImport("winhost", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    public static extern unsafe ATL.ck* StringConstruct(ATL.ck* text, ATL.IAtlStringMgr* stringManager);
+    public static extern unsafe ATL.CStringW* StringConstruct(ATL.CStringW* text, ATL.IAtlStringMgr* stringManager);
     [System.Runtime.InteropServices.DllImport("winhost", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -692,7 +692,7 @@ internal partial class Module1 {
     [System.Runtime.InteropServices.DllImport("winhost", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void StringDestruct(ATL.ck* text);
+    public static extern unsafe void StringDestruct(ATL.CStringW* text);
     [System.Runtime.InteropServices.DllImport("winhost", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -716,23 +716,23 @@ internal partial class Module1 {
     [System.Runtime.InteropServices.DllImport("winhost", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    public static extern unsafe sbyte* AnsiBufferGet(ATL.lx* buffer);
+    public static extern unsafe sbyte* AnsiBufferGet(ATL.CSimpleStringA* buffer);
     [System.Runtime.InteropServices.DllImport("winhost", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    public static extern unsafe sbyte* AnsiBufferGetWithLength(ATL.lx* buffer, int length);
+    public static extern unsafe sbyte* AnsiBufferGetWithLength(ATL.CSimpleStringA* buffer, int length);
     [System.Runtime.InteropServices.DllImport("winhost", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    public static extern unsafe ATL.ly* AnsiStringConstruct(ATL.ly* text);
+    public static extern unsafe ATL.CStringA* AnsiStringConstruct(ATL.CStringA* text);
     [System.Runtime.InteropServices.DllImport("winhost", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void AnsiStringDestruct(ATL.ly* text);
+    public static extern unsafe void AnsiStringDestruct(ATL.CStringA* text);
     [System.Runtime.InteropServices.DllImport("winhost", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    public static extern unsafe NativeValue* NativeValueFromString(NativeValue* value, ATL.ck* text);
+    public static extern unsafe NativeValue* NativeValueFromString(NativeValue* value, ATL.CStringW* text);
     [System.Runtime.InteropServices.DllImport("winhost", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -748,11 +748,11 @@ internal partial class Module1 {
     [System.Runtime.InteropServices.DllImport("winhost", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    public static extern unsafe int StringGetLength(ATL.ck* text);
+    public static extern unsafe int StringGetLength(ATL.CStringW* text);
     [System.Runtime.InteropServices.DllImport("winhost", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void StringConcatenate(ATL.ck* result, char* first, int firstLength, char* second, int secondLength);
+    public static extern unsafe void StringConcatenate(ATL.CStringW* result, char* first, int firstLength, char* second, int secondLength);
     [System.Runtime.InteropServices.DllImport("winhost", EntryPoint = "NativeValueConstructWithManager", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -1294,7 +1294,7 @@ internal partial class Module1 {
     /// The byte at offset 4 records whether this lock object currently holds the section. Clearing
     /// it makes a second unlock call do nothing.
     /// </summary>
-    internal static unsafe void UnlockCriticalSection(ATL.bi* self) {
+    internal static unsafe void UnlockCriticalSection(ATL.CComCritSecLock* self) {
         if (*(byte*)((nint)self + 4) == 0)
             return;
         LeaveCriticalSection((_RTL_CRITICAL_SECTION*)*(int*)self);
@@ -1327,7 +1327,7 @@ internal partial class Module1 {
     /// Frees the parallel key and value arrays and resets the count at offset 8. The key and value
     /// strings themselves are not freed here.
     /// </summary>
-    internal static unsafe void FreeStringArrays(ATL.bl* self) {
+    internal static unsafe void FreeStringArrays(ATL.CSimpleMap* self) {
         uint keys = (uint)(*(int*)self);
         if (keys != 0) {
             free((void*)keys);
@@ -1358,7 +1358,7 @@ internal partial class Module1 {
     internal static unsafe int LockedGetRegObjectValue(ATL.CRegObject* self) {
         ATL.CRegObject* lpCriticalSection = (ATL.CRegObject*)((nint)self + 16);
         EnterCriticalSection((_RTL_CRITICAL_SECTION*)lpCriticalSection);
-        int result = bxg((ATL.CExpansionVector*)((nint)self + 4));
+        int result = ClearReplacements((ATL.CExpansionVector*)((nint)self + 4));
         LeaveCriticalSection((_RTL_CRITICAL_SECTION*)lpCriticalSection);
         return result;
     }
@@ -1386,7 +1386,7 @@ internal partial class Module1 {
         int length = lstrlenW(src);
         return 0 == memcpy_s(dest, maxSize * 2u, src, (uint)(length * 2 + 2));
     }
-    internal static unsafe void FreeSingleHandle(ATL.bp* self) {
+    internal static unsafe void FreeAutoVectorPtr(ATL.CAutoVectorPtr* self) {
         FreeMemory((void*)*(int*)self);
         *(int*)self = 0;
     }
@@ -1395,7 +1395,7 @@ internal partial class Module1 {
     /// Stores the key and value pointers at the same index of the two parallel arrays. Each slot is
     /// 4 bytes wide.
     /// </summary>
-    internal static unsafe void SetStringPairAt(ATL.bl* self, int nIndex, char** key, char** val) {
+    internal static unsafe void SetStringPairAt(ATL.CSimpleMap* self, int nIndex, char** key, char** val) {
         int offset = nIndex * 4;
         int* keySlot = (int*)(offset + *(int*)self);
         bool keyStored = false;
@@ -1428,7 +1428,7 @@ internal partial class Module1 {
     /// Grows both arrays by one slot before storing. If the second realloc fails, the first array
     /// is already larger but the count is unchanged, so the pair is simply not added.
     /// </summary>
-    internal static unsafe int AddStringPair(ATL.bl* self, char** key, char** val) {
+    internal static unsafe int AddStringPair(ATL.CSimpleMap* self, char** key, char** val) {
         void* keys = _recalloc((void*)*(int*)self, (uint)(*(int*)((nint)self + 8) + 1), 4u);
         if (keys == null) {
             return 0;
@@ -1443,18 +1443,18 @@ internal partial class Module1 {
         *(int*)((nint)self + 8) = *(int*)((nint)self + 8) + 1;
         return 1;
     }
-    internal static unsafe void FreeBuffer(ATL.bq* self) {
+    internal static unsafe void FreeBuffer(ATL.CTempCharBuffer1024* self) {
         free((void*)*(int*)self);
     }
     /// <summary>
     /// The buffer lives inline at offset 4 unless AllocateCharBuffer moved it to the heap. Only a
     /// heap buffer is freed.
     /// </summary>
-    internal static unsafe void FreeBufferIfHeap(ATL.bq* self) {
+    internal static unsafe void FreeBufferIfHeap(ATL.CTempCharBuffer1024* self) {
         if (*(int*)self != (nint)self + 4)
             FreeBuffer(self);
     }
-    internal static unsafe void AllocateBuffer(ATL.bq* self, uint nBytes) {
+    internal static unsafe void AllocateBuffer(ATL.CTempCharBuffer1024* self, uint nBytes) {
         char* buffer = (char*)malloc(nBytes);
         if (buffer == null) {
             ThrowIfFailed(-2147024882);
@@ -1466,7 +1466,7 @@ internal partial class Module1 {
     /// go to the heap. The size is computed in 64 bits, so a count over 2^31 raises E_INVALIDARG
     /// instead of wrapping around.
     /// </summary>
-    internal static unsafe char* AllocateCharBuffer(ATL.bq* self, uint nElements) {
+    internal static unsafe char* AllocateCharBuffer(ATL.CTempCharBuffer1024* self, uint nElements) {
         uint byteCount = default(uint);
         ulong requested = nElements * 2uL;
         if (requested <= uint.MaxValue) {
@@ -1550,7 +1550,7 @@ internal partial class Module1 {
         AfxThrowInvalidArgException();
     }
     internal static unsafe int AppendParseChar(ATL.CRegParser.CParseBuffer* self, char* pch) {
-        return byd(self, pch, 1);
+        return AppendParseChars(self, pch, 1);
     }
     /// <summary>
     /// Walks by CharNextW and returns the first match, or null if the character is not found or the
@@ -1580,14 +1580,14 @@ internal partial class Module1 {
         }
         return RegSetValueExW((HKEY__*)*(int*)self, pszValueName, 0u, dwType, (byte*)pszValue, (uint)(lstrlenW(pszValue) * 2 + 2));
     }
-    internal static unsafe void FreeBufferU(ATL.bu* self) {
+    internal static unsafe void FreeBufferU(ATL.CTempCharBuffer256* self) {
         free((void*)*(int*)self);
     }
-    internal static unsafe void FreeBufferIfHeapU(ATL.bu* self) {
+    internal static unsafe void FreeBufferIfHeapU(ATL.CTempCharBuffer256* self) {
         if (*(int*)self != (nint)self + 4)
             FreeBufferU(self);
     }
-    internal static unsafe void AllocateBufferU(ATL.bu* self, uint nBytes) {
+    internal static unsafe void AllocateBufferU(ATL.CTempCharBuffer256* self, uint nBytes) {
         char* buffer = (char*)malloc(nBytes);
         if (buffer == null) {
             ThrowIfFailed(-2147024882);
@@ -1597,7 +1597,7 @@ internal partial class Module1 {
     /// <summary>
     /// Same scheme as AllocateCharBuffer, but the inline limit here is 256 bytes (128 characters).
     /// </summary>
-    internal static unsafe char* AllocateCharBufferU(ATL.bu* self, uint nElements) {
+    internal static unsafe char* AllocateCharBufferU(ATL.CTempCharBuffer256* self, uint nElements) {
         uint byteCount = default(uint);
         ulong requested = nElements * 2uL;
         if (requested <= uint.MaxValue) {
@@ -1636,14 +1636,14 @@ internal partial class Module1 {
         while (length != 1);
         return RegSetValueExW((HKEY__*)*(int*)self, pszValueName, 0u, 7u, (byte*)pszValue, totalBytes);
     }
-    internal static unsafe void FreeByteBuffer(ATL.bw* self) {
+    internal static unsafe void FreeByteBuffer(ATL.CTempByteBuffer256* self) {
         free((void*)*(int*)self);
     }
-    internal static unsafe void FreeByteBufferIfHeap(ATL.bw* self) {
+    internal static unsafe void FreeByteBufferIfHeap(ATL.CTempByteBuffer256* self) {
         if (*(int*)self != (nint)self + 4)
             FreeByteBuffer(self);
     }
-    internal static unsafe void AllocateByteBuffer(ATL.bw* self, uint nBytes) {
+    internal static unsafe void AllocateByteBuffer(ATL.CTempByteBuffer256* self, uint nBytes) {
         byte* buffer = (byte*)malloc(nBytes);
         if (buffer == null) {
             ThrowIfFailed(-2147024882);
@@ -1663,7 +1663,7 @@ internal partial class Module1 {
     /// <summary>
     /// Byte version of the small-buffer scheme: up to 256 bytes stay inline at offset 4.
     /// </summary>
-    internal static unsafe byte* AllocateByteBufferElements(ATL.bw* self, uint nElements) {
+    internal static unsafe byte* AllocateByteBufferElements(ATL.CTempByteBuffer256* self, uint nElements) {
         uint byteCount = default(uint);
         ulong requested = nElements;
         if (requested <= uint.MaxValue) {
@@ -1789,8 +1789,8 @@ internal partial class Module1 {
     /// is the resource number, 102 to 112, that selects which component is registered or
     /// unregistered.
     /// </summary>
-    internal static int RegisterMailComponent(int bRegister) {
-        return bzl(atlModule, 107u, bRegister, 0);
+    internal static int RegisterMailErrorComponent(int bRegister) {
+        return UpdateRegistryFromResourceS(atlModule, 107u, bRegister, 0);
     }
     /// <summary>
     /// The SMTP status code is stored at byte offset 40 of the error object.
@@ -1871,8 +1871,8 @@ internal partial class Module1 {
     internal static unsafe void DisposeExternalException(EExternal* self) {
         ReleaseException((CPiException*)self);
     }
-    internal static int UnregisterMailComponent(int bRegister) {
-        return bzl(atlModule, 106u, bRegister, 0);
+    internal static int RegisterMailMessageComponent(int bRegister) {
+        return UpdateRegistryFromResourceS(atlModule, 106u, bRegister, 0);
     }
     /// <summary>
     /// The wrapped managed object sits behind a GC handle at byte offset 12 of the COM object.
@@ -1942,7 +1942,7 @@ internal partial class Module1 {
         *(int*)field = 0;
     }
     internal static int RegisterAttachmentComponent(int bRegister) {
-        return bzl(atlModule, 105u, bRegister, 0);
+        return UpdateRegistryFromResourceS(atlModule, 105u, bRegister, 0);
     }
     internal static unsafe char* GetContentTypeDescription() {
         return (char*)0;
@@ -1991,13 +1991,13 @@ internal partial class Module1 {
         *(int*)field = 0;
     }
     internal static int RegisterContentTypeComponent(int bRegister) {
-        return bzl(atlModule, 103u, bRegister, 0);
+        return UpdateRegistryFromResourceS(atlModule, 103u, bRegister, 0);
     }
     internal static int RegisterNetworkCredentialComponent(int bRegister) {
-        return bzl(atlModule, 111u, bRegister, 0);
+        return UpdateRegistryFromResourceS(atlModule, 111u, bRegister, 0);
     }
     internal static int RegisterCredentialCacheComponent(int bRegister) {
-        return bzl(atlModule, 112u, bRegister, 0);
+        return UpdateRegistryFromResourceS(atlModule, 112u, bRegister, 0);
     }
     internal static unsafe void SetNetworkCredentialValue(INetNetworkCredentialImpl* self, System.Net.NetworkCredential Value) {
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 12));
@@ -2191,7 +2191,7 @@ internal partial class Module1 {
         return self;
     }
     internal static int RegisterAddressComponent(int bRegister) {
-        return bzl(atlModule, 102u, bRegister, 0);
+        return UpdateRegistryFromResourceS(atlModule, 102u, bRegister, 0);
     }
     internal static unsafe void SetMailAddressValue(INetMailAddressImpl* self, System.Net.Mail.MailAddress Value) {
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 12));
@@ -2347,7 +2347,7 @@ internal partial class Module1 {
         *(int*)field = 0;
     }
     internal static int RegisterSmtpClientComponent(int bRegister) {
-        return bzl(atlModule, 104u, bRegister, 0);
+        return UpdateRegistryFromResourceS(atlModule, 104u, bRegister, 0);
     }
     /// <summary>
     /// Creates a SmtpClient with default settings and places it behind the handle at offset 12. The
@@ -2460,7 +2460,7 @@ internal partial class Module1 {
     /// Destroys the elements in use, frees the storage, and resets the size (offset 4) and capacity
     /// (offset 8) to zero.
     /// </summary>
-    internal static unsafe void ResetAtlArray(ATL.lk* self) {
+    internal static unsafe void ResetAtlArray(ATL.CAtlArray* self) {
         uint data = (uint)(*(int*)self);
         if (data != 0) {
             dby((dl*)data, (uint)(*(int*)((nint)self + 4)));
@@ -2473,13 +2473,13 @@ internal partial class Module1 {
     /// <summary>
     /// Indexes of size or more raise E_INVALIDARG. Elements are 4 bytes wide.
     /// </summary>
-    internal static unsafe dl* GetArrayElementAt(ATL.lk* self, uint iElement) {
+    internal static unsafe dl* GetArrayElementAt(ATL.CAtlArray* self, uint iElement) {
         if (iElement >= (uint)(*(int*)((nint)self + 4))) {
             ThrowIfFailed(-2147024809);
         }
         return (dl*)((int)(iElement * 4) + *(int*)self);
     }
-    internal static unsafe dl* GetArrayElementAtConst(ATL.lk* self, uint iElement) {
+    internal static unsafe dl* GetArrayElementAtConst(ATL.CAtlArray* self, uint iElement) {
         if (iElement >= (uint)(*(int*)((nint)self + 4))) {
             ThrowIfFailed(-2147024809);
         }
@@ -2489,7 +2489,7 @@ internal partial class Module1 {
     /// The check on end rejects ranges whose iElement + nCount wraps past 2^32. The removed
     /// elements are destroyed before the tail is moved down over them.
     /// </summary>
-    internal static unsafe void RemoveArrayElements(ATL.lk* self, uint iElement, uint nCount) {
+    internal static unsafe void RemoveArrayElements(ATL.CAtlArray* self, uint iElement, uint nCount) {
         uint end = iElement + nCount;
         if (end >= iElement && end >= nCount) {
             uint size = (uint)(*(int*)((nint)self + 4));
@@ -2536,7 +2536,7 @@ internal partial class Module1 {
     /// capacity destroys or constructs elements in place. Only a larger size reallocates.
     /// </summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool SetArraySize(ATL.lk* self, uint nNewSize, int nGrowBy) {
+    internal static unsafe bool SetArraySize(ATL.CAtlArray* self, uint nNewSize, int nGrowBy) {
         if (nGrowBy != -1) {
             *(int*)((nint)self + 12) = nGrowBy;
         }
@@ -2576,7 +2576,7 @@ internal partial class Module1 {
     /// 10, and 16 elements step by 4.
     /// </summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool GrowArray(ATL.lk* self, uint nNewSize) {
+    internal static unsafe bool GrowArray(ATL.CAtlArray* self, uint nNewSize) {
         uint capacity = (uint)(*(int*)((nint)self + 8));
         if (nNewSize <= capacity) {
             return true;
@@ -2670,10 +2670,10 @@ internal partial class Module1 {
         return self;
     }
     internal static int RegisterMapiComponent(int bRegister) {
-        return bzl(atlModule, 110u, bRegister, 0);
+        return UpdateRegistryFromResourceS(atlModule, 110u, bRegister, 0);
     }
     internal static int RegisterMapiSessionComponent(int bRegister) {
-        return bzl(atlModule, 109u, bRegister, 0);
+        return UpdateRegistryFromResourceS(atlModule, 109u, bRegister, 0);
     }
     internal static unsafe void FreeSbyteString(sbyte** Value) {
         uint text = (uint)(*(int*)Value);
@@ -2767,7 +2767,7 @@ internal partial class Module1 {
         ReleaseException((CPiException*)self);
     }
     internal static int RegisterMapiMessageComponent(int bRegister) {
-        return bzl(atlModule, 108u, bRegister, 0);
+        return UpdateRegistryFromResourceS(atlModule, 108u, bRegister, 0);
     }
     /// <summary>
     /// The three string properties live in fields at offsets 28, 32 and 36. The same get and set

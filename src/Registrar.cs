@@ -16,7 +16,7 @@ internal partial class Module1 {
     /// CAtlModule::UpdateRegistryFromResourceS: a CRegObject whose map holds the extra entries and
     /// MODULE, the module's path, applies the module's REGISTRY resource `resource`.
     /// </summary>
-    internal static unsafe int bzl(nint module, uint resource, int bRegister, nint mapEntries) {
+    internal static unsafe int UpdateRegistryFromResourceS(nint module, uint resource, int bRegister, nint mapEntries) {
         ATL.CRegObject* registrar = (ATL.CRegObject*)malloc((uint)sizeof(ATL.CRegObject));
         if (registrar == null)
             return E_OUTOFMEMORY;
@@ -73,7 +73,7 @@ internal partial class Module1 {
         char* value = (char*)@new(textSize * 2u);
         EnterCriticalSection((_RTL_CRITICAL_SECTION*)((nint)registrar + 16));
         int added = key != null && value != null && ocscpy_s(key, nameSize, name) && ocscpy_s(value, textSize, text)
-            ? AddStringPair((ATL.bl*)((nint)registrar + 4), &key, &value) : 0;
+            ? AddStringPair((ATL.CSimpleMap*)((nint)registrar + 4), &key, &value) : 0;
         LeaveCriticalSection((_RTL_CRITICAL_SECTION*)((nint)registrar + 16));
         if (added != 0)
             return 0;
@@ -86,7 +86,7 @@ internal partial class Module1 {
         HINSTANCE__* instance = LoadLibraryExW(fileName, null, 2u);
         if (instance == null)
             return GetLastHResult();
-        ATL.bq* text = (ATL.bq*)calloc(1u, (uint)sizeof(ATL.bq));
+        ATL.CTempCharBuffer1024* text = (ATL.CTempCharBuffer1024*)calloc(1u, (uint)sizeof(ATL.CTempCharBuffer1024));
         try {
             HRSRC__* found;
             fixed (char* type = "REGISTRY") {
@@ -139,7 +139,7 @@ internal partial class Module1 {
                     LeaveCriticalSection((_RTL_CRITICAL_SECTION*)((nint)registrar + 16));
                     if (text == null)
                         return DISP_E_EXCEPTION;
-                    hr = byd(&expanded, text, lstrlenW(text)) != 0 ? 0 : E_OUTOFMEMORY;
+                    hr = AppendParseChars(&expanded, text, lstrlenW(text)) != 0 ? 0 : E_OUTOFMEMORY;
                     c = end;
                 }
                 else {
@@ -281,7 +281,7 @@ internal partial class Module1 {
         }
         else if (type == 'm') {
             // The strings are separated by the two characters \0; the list ends with two terminators.
-            ATL.bu* strings = (ATL.bu*)malloc((uint)sizeof(ATL.bu));
+            ATL.CTempCharBuffer256* strings = (ATL.CTempCharBuffer256*)malloc((uint)sizeof(ATL.CTempCharBuffer256));
             if (strings == null)
                 return E_OUTOFMEMORY;
             *(int*)strings = 0;
@@ -305,7 +305,7 @@ internal partial class Module1 {
             int count = lstrlenW(value) / 2;
             if ((lstrlenW(value) & 1) != 0)
                 return -2147467259;
-            ATL.bw* binary = (ATL.bw*)malloc((uint)sizeof(ATL.bw));
+            ATL.CTempByteBuffer256* binary = (ATL.CTempByteBuffer256*)malloc((uint)sizeof(ATL.CTempByteBuffer256));
             if (binary == null)
                 return E_OUTOFMEMORY;
             *(int*)binary = 0;
@@ -398,7 +398,7 @@ internal partial class Module1 {
     /// CRegParser::CParseBuffer::Append: appends nChars characters, doubling the buffer as needed.
     /// FALSE, the buffer unchanged, when the size would overflow or the buffer cannot grow.
     /// </summary>
-    internal static unsafe int byd(ATL.CRegParser.CParseBuffer* self, char* pch, int nChars) {
+    internal static unsafe int AppendParseChars(ATL.CRegParser.CParseBuffer* self, char* pch, int nChars) {
         int position = *(int*)self;
         int size = *(int*)((nint)self + 4);
         int needed = position + nChars + 1;
@@ -423,12 +423,12 @@ internal partial class Module1 {
         return 1;
     }
     /// <summary>CExpansionVector::ClearReplacements: deletes every name and text, then the arrays.</summary>
-    internal static unsafe int bxg(ATL.CExpansionVector* self) {
+    internal static unsafe int ClearReplacements(ATL.CExpansionVector* self) {
         for (int index = 0; index < *(int*)((nint)self + 8); index++) {
             delete((void*)*(int*)(*(int*)self + index * 4));
             delete((void*)*(int*)(*(int*)((nint)self + 4) + index * 4));
         }
-        FreeStringArrays((ATL.bl*)self);
+        FreeStringArrays((ATL.CSimpleMap*)self);
         return 0;
     }
 }

@@ -142,14 +142,14 @@ namespace ATL {
     internal struct CAtlDllModuleT { }
     internal struct CAtlModuleT { }
     /// <summary>A critical section pointer and whether it is held.</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct bi { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct bl { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct bp { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CComCritSecLock { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct CSimpleMap { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CAutoVectorPtr { }
     /// <summary>Temp buffers: the buffer pointer, then the inline space.</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 1028)] internal struct bq { }
-    [StructLayout(LayoutKind.Sequential, Size = 260)] internal struct bu { }
-    [StructLayout(LayoutKind.Sequential, Size = 260)] internal struct bw { }
-    internal struct ck { }
+    [StructLayout(LayoutKind.Sequential, Size = 1028)] internal struct CTempCharBuffer1024 { }
+    [StructLayout(LayoutKind.Sequential, Size = 260)] internal struct CTempCharBuffer256 { }
+    [StructLayout(LayoutKind.Sequential, Size = 260)] internal struct CTempByteBuffer256 { }
+    internal struct CStringW { }
     internal struct cm { }
     internal struct ev { }
     internal struct ew { }
@@ -183,10 +183,10 @@ namespace ATL {
     internal struct lh { }
     internal struct li { }
     /// <summary>An array: the data, the size, the capacity and the grow-by.</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct lk { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct CAtlArray { }
     internal struct lw { }
-    internal struct lx { }
-    internal struct ly { }
+    internal struct CSimpleStringA { }
+    internal struct CStringA { }
     internal struct ma { }
     internal struct mb { }
     internal struct mc { }

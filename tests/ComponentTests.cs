@@ -250,7 +250,7 @@ public unsafe class ComponentTests {
 
     [Fact]
     public void AttachmentArrayHoldsGrowsRemovesAndChecksBounds() {
-        var array = (ATL.lk*)Module1.calloc(1, 16);
+        var array = (ATL.CAtlArray*)Module1.calloc(1, 16);
         nint[] probes = { NewProbe(), NewProbe(), NewProbe() };
         int Live(int index) => 1 + AddRefs(probes[index]) - Releases(probes[index]);
         nint Slot(uint index) => (nint)Module1.GetArrayElementAt(array, index);

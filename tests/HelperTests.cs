@@ -28,9 +28,9 @@ public unsafe class HelperTests {
 
     [Fact]
     public void TempBuffersStayInlineUpToTheirLimitAndGoToTheHeapAbove() {
-        ATL.bq* chars = (ATL.bq*)Module1.malloc((uint)sizeof(ATL.bq));
-        ATL.bu* charsU = (ATL.bu*)Module1.malloc((uint)sizeof(ATL.bu));
-        ATL.bw* bytes = (ATL.bw*)Module1.malloc((uint)sizeof(ATL.bw));
+        ATL.CTempCharBuffer1024* chars = (ATL.CTempCharBuffer1024*)Module1.malloc((uint)sizeof(ATL.CTempCharBuffer1024));
+        ATL.CTempCharBuffer256* charsU = (ATL.CTempCharBuffer256*)Module1.malloc((uint)sizeof(ATL.CTempCharBuffer256));
+        ATL.CTempByteBuffer256* bytes = (ATL.CTempByteBuffer256*)Module1.malloc((uint)sizeof(ATL.CTempByteBuffer256));
         try {
             Assert.Equal((nint)chars + 4, (nint)Module1.AllocateCharBuffer(chars, 512u));
             Module1.FreeBufferIfHeap(chars);
@@ -105,7 +105,7 @@ public unsafe class HelperTests {
 
     [Fact]
     public void StringPairsAreAddedAtTheSameIndex() {
-        ATL.bl map = default;
+        ATL.CSimpleMap map = default;
         // The map keeps 4-byte slots, so its strings live in host memory.
         char* k1 = HostString("MODULE"), v1 = HostString("a.dll"), k2 = HostString("NAME"), v2 = HostString("b");
         Assert.Equal(1, Module1.AddStringPair(&map, &k1, &v1));

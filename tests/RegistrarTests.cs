@@ -20,7 +20,7 @@ public unsafe class RegistrarTests {
     public void RegistersAndUnregistersTheElevenComponents() {
         System.Func<int, int>[] registrars = {
             Module1.RegisterAddressComponent, Module1.RegisterContentTypeComponent, Module1.RegisterSmtpClientComponent,
-            Module1.RegisterAttachmentComponent, Module1.UnregisterMailComponent, Module1.RegisterMailComponent,
+            Module1.RegisterAttachmentComponent, Module1.RegisterMailMessageComponent, Module1.RegisterMailErrorComponent,
             Module1.RegisterMapiMessageComponent, Module1.RegisterMapiSessionComponent, Module1.RegisterMapiComponent,
             Module1.RegisterNetworkCredentialComponent, Module1.RegisterCredentialCacheComponent,
         };
@@ -58,14 +58,14 @@ public unsafe class RegistrarTests {
         nint entries = MapEntry("EXTRA", "extra");
         try {
             using (new Script(901, "HKCU { NoRemove Software { ForceRemove RegistrarTest = s '%MODULE%' { val Text = s '100%% %Extra%' } } }")) {
-                Assert.Equal(DISP_E_EXCEPTION, Module1.bzl(Module1.atlModule, 901u, 1, 0));
+                Assert.Equal(DISP_E_EXCEPTION, Module1.UpdateRegistryFromResourceS(Module1.atlModule, 901u, 1, 0));
                 Assert.False(KeyExists(HKCU, "Software\\RegistrarTest"));
 
-                Assert.Equal(0, Module1.bzl(Module1.atlModule, 901u, 1, entries));
+                Assert.Equal(0, Module1.UpdateRegistryFromResourceS(Module1.atlModule, 901u, 1, entries));
                 Assert.Equal(module, ReadString(HKCU, "Software\\RegistrarTest", null));
                 Assert.Equal("100% extra", ReadString(HKCU, "Software\\RegistrarTest", "Text"));
 
-                Assert.Equal(0, Module1.bzl(Module1.atlModule, 901u, 0, entries));
+                Assert.Equal(0, Module1.UpdateRegistryFromResourceS(Module1.atlModule, 901u, 0, entries));
                 Assert.False(KeyExists(HKCU, "Software\\RegistrarTest"));
                 Assert.True(KeyExists(HKCU, "Software"));
             }
@@ -79,16 +79,16 @@ public unsafe class RegistrarTests {
     public void ForceRemoveReplacesTheKeysOldTree() {
         using (new Script(902, "HKCU { NoRemove Software { RegistrarTest = s 'old' { val Stale = s 'x' Old { val Deep = d 1 } } } }"))
         using (new Script(903, "HKCU { NoRemove Software { ForceRemove RegistrarTest { val Fresh = s 'new' } } }")) {
-            Assert.Equal(0, Module1.bzl(Module1.atlModule, 902u, 1, 0));
+            Assert.Equal(0, Module1.UpdateRegistryFromResourceS(Module1.atlModule, 902u, 1, 0));
             Assert.True(KeyExists(HKCU, "Software\\RegistrarTest\\Old"));
 
-            Assert.Equal(0, Module1.bzl(Module1.atlModule, 903u, 1, 0));
+            Assert.Equal(0, Module1.UpdateRegistryFromResourceS(Module1.atlModule, 903u, 1, 0));
             Assert.Equal("new", ReadString(HKCU, "Software\\RegistrarTest", "Fresh"));
             Assert.Null(ReadString(HKCU, "Software\\RegistrarTest", null));
             Assert.Null(ReadString(HKCU, "Software\\RegistrarTest", "Stale"));
             Assert.False(KeyExists(HKCU, "Software\\RegistrarTest\\Old"));
 
-            Assert.Equal(0, Module1.bzl(Module1.atlModule, 903u, 0, 0));
+            Assert.Equal(0, Module1.UpdateRegistryFromResourceS(Module1.atlModule, 903u, 0, 0));
             Assert.False(KeyExists(HKCU, "Software\\RegistrarTest"));
         }
     }
@@ -99,7 +99,7 @@ public unsafe class RegistrarTests {
             val Number = d '4294967295' val List = m 'one\0two' val Bytes = b '00FFa1' val 'It''s' = s 'a ''quoted'' text' } } }";
         using (new Script(904, values))
         using (new Script(905, "HKCU { NoRemove Software { RegistrarTest2 { val Odd = b 'ABC' } } }")) {
-            Assert.Equal(0, Module1.bzl(Module1.atlModule, 904u, 1, 0));
+            Assert.Equal(0, Module1.UpdateRegistryFromResourceS(Module1.atlModule, 904u, 1, 0));
             uint type;
             Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }, Read(HKCU, "Software\\RegistrarTest", "Number", out type));
             Assert.Equal(4u, type);
@@ -110,10 +110,10 @@ public unsafe class RegistrarTests {
             Assert.Equal("a 'quoted' text", ReadString(HKCU, "Software\\RegistrarTest", "It's"));
 
             // An odd count of hex digits fails, and what the script had written is taken out again.
-            Assert.Equal(E_FAIL, Module1.bzl(Module1.atlModule, 905u, 1, 0));
+            Assert.Equal(E_FAIL, Module1.UpdateRegistryFromResourceS(Module1.atlModule, 905u, 1, 0));
             Assert.False(KeyExists(HKCU, "Software\\RegistrarTest2"));
 
-            Assert.Equal(0, Module1.bzl(Module1.atlModule, 904u, 0, 0));
+            Assert.Equal(0, Module1.UpdateRegistryFromResourceS(Module1.atlModule, 904u, 0, 0));
             Assert.False(KeyExists(HKCU, "Software\\RegistrarTest"));
         }
     }
@@ -122,19 +122,19 @@ public unsafe class RegistrarTests {
     public void DeletesKeysAndFailsOnAMissingResource() {
         using (new Script(906, "HKCU { NoRemove Software { RegistrarTest { Gone { Child { val X = s '" + new string('x', 1200) + "' } } Kept } } }"))
         using (new Script(907, "HKCU { NoRemove Software { NoRemove RegistrarTest { Delete Gone } } }")) {
-            Assert.Equal(0, Module1.bzl(Module1.atlModule, 906u, 1, 0));
+            Assert.Equal(0, Module1.UpdateRegistryFromResourceS(Module1.atlModule, 906u, 1, 0));
             Assert.True(KeyExists(HKCU, "Software\\RegistrarTest\\Gone\\Child"));
             // A missing resource after a script too long for the inline buffer frees nothing a second time.
-            Assert.Equal(unchecked((int)0x80070716), Module1.bzl(Module1.atlModule, 999u, 1, 0));
+            Assert.Equal(unchecked((int)0x80070716), Module1.UpdateRegistryFromResourceS(Module1.atlModule, 999u, 1, 0));
             var blocks = Enumerable.Range(0, 8).Select(_ => (nint)Module1.malloc(2600u)).ToList();
             Assert.Equal(blocks.Count, blocks.Distinct().Count());
             blocks.ForEach(block => Module1.free((void*)block));
 
-            Assert.Equal(0, Module1.bzl(Module1.atlModule, 907u, 1, 0));
+            Assert.Equal(0, Module1.UpdateRegistryFromResourceS(Module1.atlModule, 907u, 1, 0));
             Assert.False(KeyExists(HKCU, "Software\\RegistrarTest\\Gone"));
             Assert.True(KeyExists(HKCU, "Software\\RegistrarTest\\Kept"));
 
-            Assert.Equal(0, Module1.bzl(Module1.atlModule, 906u, 0, 0));
+            Assert.Equal(0, Module1.UpdateRegistryFromResourceS(Module1.atlModule, 906u, 0, 0));
             Assert.False(KeyExists(HKCU, "Software\\RegistrarTest"));
         }
     }
