@@ -19,17 +19,17 @@ internal static unsafe class Program {
 
         void* address = Create(&Module1.CreateMailAddressInstance, Module1.IID_INetMailAddress, "MailAddress");
         Module1.SetMailAddressValue((INetMailAddressImpl*)address, new System.Net.Mail.MailAddress("ann@example.com", "Ann"));
-        Print("MailAddress", Module1.GetMailAddressHandle(Handle<jt>(address)));
+        Print("MailAddress", Module1.GetMailAddressHandle(Handle<MailAddressHandle>(address)));
         void* contentType = Create(&Module1.CreateContentTypeInstance, Module1.IID_INetContentType, "ContentType");
-        Module1.SetContentType(Handle<hn>(contentType), new System.Net.Mime.ContentType("text/plain; charset=utf-8"));
-        Print("ContentType", Module1.GetContentType(Handle<hn>(contentType)));
+        Module1.SetContentType(Handle<ContentTypeHandle>(contentType), new System.Net.Mime.ContentType("text/plain; charset=utf-8"));
+        Print("ContentType", Module1.GetContentType(Handle<ContentTypeHandle>(contentType)));
         void* smtp = Create(&Module1.CreateSmtpClientInstance, Module1.IID_INetSmtpClient, "SmtpClient");
-        Print("SmtpClient", "port " + Module1.GetSmtpClient(Handle<kw>(smtp)).Port);
+        Print("SmtpClient", "port " + Module1.GetSmtpClient(Handle<SmtpClientHandle>(smtp)).Port);
         void* attachment = Create(&Module1.CreateAttachmentInstance, Module1.IID_INetAttachment, "Attachment");
         Module1.SetAttachmentValue((INetAttachmentImpl*)attachment, System.Net.Mail.Attachment.CreateAttachmentFromString("minutes", "notes.txt"));
-        Print("Attachment", Module1.GetAttachment(Handle<gi>(attachment)).Name);
+        Print("Attachment", Module1.GetAttachment(Handle<AttachmentHandle>(attachment)).Name);
         void* message = Create(&Module1.CreateMailMessageInstance, Module1.IID_INetMailMessage, "MailMessage");
-        System.Net.Mail.MailMessage mail = Module1.GetMailMessageHandle(Handle<ih>(message));
+        System.Net.Mail.MailMessage mail = Module1.GetMailMessageHandle(Handle<MailMessageHandle>(message));
         mail.Subject = "Quarterly report";
         Print("MailMessage", mail.Subject + ", subject encoding " + mail.SubjectEncoding.WebName);
         void* error = Create(&Module1.CreateMailErrorInstance, Module1.IID_INetMailError, "MailError");
@@ -45,11 +45,11 @@ internal static unsafe class Program {
         void* mapi = Create(&Module1.CreateMapiInstance, Module1.IID_INetMapi, "Mapi");
         void* credential = Create(&Module1.CreateNetworkCredentialInstance, Module1.IID_INetNetworkCredential, "NetworkCredential");
         Module1.SetNetworkCredentialValue((INetNetworkCredentialImpl*)credential, new System.Net.NetworkCredential("ann", "secret"));
-        Print("NetworkCredential", Module1.GetCredentialHandle(Handle<ir>(credential)).UserName);
+        Print("NetworkCredential", Module1.GetCredentialHandle(Handle<NetworkCredentialHandle>(credential)).UserName);
         void* cache = Create(&Module1.CreateCredentialCacheInstance, Module1.IID_INetCredentialCache, "CredentialCache");
         var server = new System.Uri("smtp://mail.example.com");
-        Module1.GetCredentialCache(Handle<im>(cache)).Add(server, "Basic", Module1.GetCredentialHandle(Handle<ir>(credential)));
-        Print("CredentialCache", "Basic for " + server.Host + ": " + Module1.GetCredentialCache(Handle<im>(cache)).GetCredential(server, "Basic").UserName);
+        Module1.GetCredentialCache(Handle<CredentialCacheHandle>(cache)).Add(server, "Basic", Module1.GetCredentialHandle(Handle<NetworkCredentialHandle>(credential)));
+        Print("CredentialCache", "Basic for " + server.Host + ": " + Module1.GetCredentialCache(Handle<CredentialCacheHandle>(cache)).GetCredential(server, "Basic").UserName);
         System.Console.WriteLine("module object lock count with the components alive: " + Module1.GetModuleRefCount((ATL.CAtlModule*)Module1.atlModule));
 
         foreach (void* component in new[] { (nint)address, (nint)contentType, (nint)smtp, (nint)attachment, (nint)message, (nint)error, (nint)mapiMessage, (nint)session, (nint)mapi, (nint)credential, (nint)cache }) {

@@ -45,35 +45,35 @@ internal partial class Module1 {
 
     private static unsafe class ComponentTables {
         internal static readonly ComponentClass[] Classes = {
-            new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetMailAddress, AddRef = (void*)(delegate*<ATL.ju*, uint>)&AddRef,
+            new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetMailAddress, AddRef = (void*)(delegate*<ATL.CComObjectMailAddress*, uint>)&AddRef,
                 CreateHandle = (void*)(delegate*<gcroot*, gcroot*>)&AllocateHandle, ReleaseHandle = (void*)(delegate*<INetMailAddressImpl*, void>)&ReleaseMailAddressHandle },
-            new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetContentType, AddRef = (void*)(delegate*<ATL.ho*, uint>)&AddRef,
+            new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetContentType, AddRef = (void*)(delegate*<ATL.CComObjectContentType*, uint>)&AddRef,
                 CreateHandle = (void*)(delegate*<gcroot*, gcroot*>)&AllocateHandle, ReleaseHandle = (void*)(delegate*<INetContentTypeImpl*, void>)&ReleaseContentTypeHandle },
-            new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetSmtpClient, AddRef = (void*)(delegate*<ATL.kx*, uint>)&AddRef,
-                AggregateAddRef = (void*)(delegate*<ATL.ky*, uint>)&AddRef, CreateHandle = (void*)(delegate*<gcroot*, gcroot*>)&AllocateHandle,
+            new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetSmtpClient, AddRef = (void*)(delegate*<ATL.CComObjectSmtpClient*, uint>)&AddRef,
+                AggregateAddRef = (void*)(delegate*<ATL.CComAggObjectSmtpClient*, uint>)&AddRef, CreateHandle = (void*)(delegate*<gcroot*, gcroot*>)&AllocateHandle,
                 FinalConstruct = (void*)(delegate*<INetSmtpClientImpl*, int>)&CreateSmtpClientHandle,
-                AggregateFinalConstruct = (void*)(delegate*<ATL.ky*, int>)&CreateSmtpClientField,
+                AggregateFinalConstruct = (void*)(delegate*<ATL.CComAggObjectSmtpClient*, int>)&CreateSmtpClientField,
                 ReleaseHandle = (void*)(delegate*<INetSmtpClientImpl*, void>)&ReleaseSmtpClientHandle },
-            new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetAttachment, AddRef = (void*)(delegate*<ATL.gj*, uint>)&AddRef,
+            new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetAttachment, AddRef = (void*)(delegate*<ATL.CComObjectAttachment*, uint>)&AddRef,
                 CreateHandle = (void*)(delegate*<gcroot*, gcroot*>)&AllocateHandle, ReleaseHandle = (void*)(delegate*<INetAttachmentImpl*, void>)&ReleaseAttachmentHandle },
-            new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetMailMessage, AddRef = (void*)(delegate*<ATL.it*, uint>)&AddRef,
-                AggregateAddRef = (void*)(delegate*<ATL.iw*, uint>)&AddRef, CreateHandle = (void*)(delegate*<gcroot*, gcroot*>)&AllocateHandle,
+            new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetMailMessage, AddRef = (void*)(delegate*<ATL.CComObjectMailMessage*, uint>)&AddRef,
+                AggregateAddRef = (void*)(delegate*<ATL.CComAggObjectMailMessage*, uint>)&AddRef, CreateHandle = (void*)(delegate*<gcroot*, gcroot*>)&AllocateHandle,
                 FinalConstruct = (void*)(delegate*<INetMailMessageImpl*, int>)&ConstructMailMessage,
                 ReleaseHandle = (void*)(delegate*<INetMailMessageImpl*, void>)&ReleaseMailMessageHandle },
-            new ComponentClass { Size = 16, CountOffset = 8, Iid = IID_INetMailError, AddRef = (void*)(delegate*<ATL.ew*, uint>)&AddRef,
-                AggregateAddRef = (void*)(delegate*<ATL.ez*, uint>)&AddRef },
-            new ComponentClass { Size = 40, CountOffset = 4, Iid = IID_INetMapiMessage, AddRef = (void*)(delegate*<ATL.mj*, uint>)&AddRef,
+            new ComponentClass { Size = 16, CountOffset = 8, Iid = IID_INetMailError, AddRef = (void*)(delegate*<ATL.CComObjectMailError*, uint>)&AddRef,
+                AggregateAddRef = (void*)(delegate*<ATL.CComAggObjectMailError*, uint>)&AddRef },
+            new ComponentClass { Size = 40, CountOffset = 4, Iid = IID_INetMapiMessage, AddRef = (void*)(delegate*<ATL.CComObjectMapiMessage*, uint>)&AddRef,
                 FinalConstruct = (void*)(delegate*<INetMapiMessageImpl*, int>)&ConstructMapiMessage,
                 ReleaseHandle = (void*)(delegate*<INetMapiMessageImpl*, void>)&DestructMapiMessage },
-            new ComponentClass { Size = 12, CountOffset = 4, Iid = IID_INetMapiSession, AddRef = (void*)(delegate*<ATL.mc*, uint>)&AddRef },
-            new ComponentClass { Size = 16, CountOffset = 8, Iid = IID_INetMapi, AddRef = (void*)(delegate*<ATL.mb*, uint>)&AddRef,
-                AggregateAddRef = (void*)(delegate*<ATL.md*, uint>)&AddRef },
-            new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetNetworkCredential, ByHost = true, AddRef = (void*)(delegate*<ATL.ii*, uint>)&AddRef,
-                CreateHandle = (void*)(delegate*<ir*, ir*>)&CreateNetworkCredentialHandle,
+            new ComponentClass { Size = 12, CountOffset = 4, Iid = IID_INetMapiSession, AddRef = (void*)(delegate*<ATL.CComObjectMapiSession*, uint>)&AddRef },
+            new ComponentClass { Size = 16, CountOffset = 8, Iid = IID_INetMapi, AddRef = (void*)(delegate*<ATL.CComObjectMapi*, uint>)&AddRef,
+                AggregateAddRef = (void*)(delegate*<ATL.CComAggObjectMapi*, uint>)&AddRef },
+            new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetNetworkCredential, ByHost = true, AddRef = (void*)(delegate*<ATL.CComObjectNetworkCredential*, uint>)&AddRef,
+                CreateHandle = (void*)(delegate*<NetworkCredentialHandle*, NetworkCredentialHandle*>)&CreateNetworkCredentialHandle,
                 ReleaseHandle = (void*)(delegate*<INetNetworkCredentialImpl*, void>)&ReleaseNetworkCredentialHandle },
-            new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetCredentialCache, ByHost = true, AddRef = (void*)(delegate*<ATL.io*, uint>)&AddRef,
-                AggregateAddRef = (void*)(delegate*<ATL.iu*, uint>)&AddRef, CreateHandle = (void*)(delegate*<im*, im*>)&CreateCredentialCacheHandle,
-                FinalConstruct = (void*)(delegate*<ij*, int>)&ConstructCredentialCache,
+            new ComponentClass { Size = 16, CountOffset = 4, Iid = IID_INetCredentialCache, ByHost = true, AddRef = (void*)(delegate*<ATL.CComObjectCredentialCache*, uint>)&AddRef,
+                AggregateAddRef = (void*)(delegate*<ATL.CComAggObjectCredentialCache*, uint>)&AddRef, CreateHandle = (void*)(delegate*<CredentialCacheHandle*, CredentialCacheHandle*>)&CreateCredentialCacheHandle,
+                FinalConstruct = (void*)(delegate*<CNetCredentialCache*, int>)&ConstructCredentialCache,
                 ReleaseHandle = (void*)(delegate*<INetCredentialCacheImpl*, void>)&ReleaseCredentialCacheHandle },
         };
         /// <summary>Per class, in host memory: the object's vtable, the aggregate's and the contained object's.</summary>
@@ -103,52 +103,52 @@ internal partial class Module1 {
         }
     }
 
-    internal static unsafe int cvr(void* pv, _GUID* riid, void** ppv) {
+    internal static unsafe int CreateMailAddressObject(void* pv, _GUID* riid, void** ppv) {
         return CreateComponent(ComponentKind.MailAddress, false, pv, riid, ppv);
     }
-    internal static unsafe int cqm(void* pv, _GUID* riid, void** ppv) {
+    internal static unsafe int CreateContentTypeObject(void* pv, _GUID* riid, void** ppv) {
         return CreateComponent(ComponentKind.ContentType, false, pv, riid, ppv);
     }
-    internal static unsafe int czp(void* pv, _GUID* riid, void** ppv) {
+    internal static unsafe int CreateSmtpClientObject(void* pv, _GUID* riid, void** ppv) {
         return CreateComponent(ComponentKind.SmtpClient, false, pv, riid, ppv);
     }
-    internal static unsafe int czq(void* pv, _GUID* riid, void** ppv) {
+    internal static unsafe int CreateSmtpClientAggregate(void* pv, _GUID* riid, void** ppv) {
         return CreateComponent(ComponentKind.SmtpClient, true, pv, riid, ppv);
     }
-    internal static unsafe int cpj(void* pv, _GUID* riid, void** ppv) {
+    internal static unsafe int CreateAttachmentObject(void* pv, _GUID* riid, void** ppv) {
         return CreateComponent(ComponentKind.Attachment, false, pv, riid, ppv);
     }
-    internal static unsafe int ctb(void* pv, _GUID* riid, void** ppv) {
+    internal static unsafe int CreateMailMessageObject(void* pv, _GUID* riid, void** ppv) {
         return CreateComponent(ComponentKind.MailMessage, false, pv, riid, ppv);
     }
-    internal static unsafe int ctc(void* pv, _GUID* riid, void** ppv) {
+    internal static unsafe int CreateMailMessageAggregate(void* pv, _GUID* riid, void** ppv) {
         return CreateComponent(ComponentKind.MailMessage, true, pv, riid, ppv);
     }
-    internal static unsafe int cmp(void* pv, _GUID* riid, void** ppv) {
+    internal static unsafe int CreateMailErrorObject(void* pv, _GUID* riid, void** ppv) {
         return CreateComponent(ComponentKind.MailError, false, pv, riid, ppv);
     }
-    internal static unsafe int cmq(void* pv, _GUID* riid, void** ppv) {
+    internal static unsafe int CreateMailErrorAggregate(void* pv, _GUID* riid, void** ppv) {
         return CreateComponent(ComponentKind.MailError, true, pv, riid, ppv);
     }
-    internal static unsafe int dgx(void* pv, _GUID* riid, void** ppv) {
+    internal static unsafe int CreateMapiMessageObject(void* pv, _GUID* riid, void** ppv) {
         return CreateComponent(ComponentKind.MapiMessage, false, pv, riid, ppv);
     }
-    internal static unsafe int del(void* pv, _GUID* riid, void** ppv) {
+    internal static unsafe int CreateMapiSessionObject(void* pv, _GUID* riid, void** ppv) {
         return CreateComponent(ComponentKind.MapiSession, false, pv, riid, ppv);
     }
-    internal static unsafe int dej(void* pv, _GUID* riid, void** ppv) {
+    internal static unsafe int CreateMapiObject(void* pv, _GUID* riid, void** ppv) {
         return CreateComponent(ComponentKind.Mapi, false, pv, riid, ppv);
     }
-    internal static unsafe int dek(void* pv, _GUID* riid, void** ppv) {
+    internal static unsafe int CreateMapiAggregate(void* pv, _GUID* riid, void** ppv) {
         return CreateComponent(ComponentKind.Mapi, true, pv, riid, ppv);
     }
-    internal static unsafe int csy(void* pv, _GUID* riid, void** ppv) {
+    internal static unsafe int CreateNetworkCredentialObject(void* pv, _GUID* riid, void** ppv) {
         return CreateComponent(ComponentKind.NetworkCredential, false, pv, riid, ppv);
     }
-    internal static unsafe int csz(void* pv, _GUID* riid, void** ppv) {
+    internal static unsafe int CreateCredentialCacheObject(void* pv, _GUID* riid, void** ppv) {
         return CreateComponent(ComponentKind.CredentialCache, false, pv, riid, ppv);
     }
-    internal static unsafe int cta(void* pv, _GUID* riid, void** ppv) {
+    internal static unsafe int CreateCredentialCacheAggregate(void* pv, _GUID* riid, void** ppv) {
         return CreateComponent(ComponentKind.CredentialCache, true, pv, riid, ppv);
     }
 
@@ -208,11 +208,11 @@ internal partial class Module1 {
         delete((void*)self);
     }
     private static unsafe int ConstructMailMessage(INetMailMessageImpl* self) {
-        SetMailMessageHandle((ih*)((nint)self + 12), new System.Net.Mail.MailMessage());
+        SetMailMessageHandle((MailMessageHandle*)((nint)self + 12), new System.Net.Mail.MailMessage());
         ApplyMailMessageEncodings(self);
         return 0;
     }
-    private static unsafe int ConstructCredentialCache(ij* self) {
+    private static unsafe int ConstructCredentialCache(CNetCredentialCache* self) {
         return CheckCredentialCacheEmpty(self) != 0 ? -2147024882 : 0;
     }
     private static unsafe int ConstructMapiMessage(INetMapiMessageImpl* self) {
@@ -299,10 +299,10 @@ internal partial class Module1 {
         return ReleaseObject(OuterUnknown(self));
     }
 
-    internal static unsafe int daf(ic* self, INetCredentialsByHost* source) {
+    internal static unsafe int QueryCredentialsByHost(INetCredentialsByHostPtr* self, INetCredentialsByHost* source) {
         return QueryInto(source, IID_INetCredentialsByHost, (void**)self);
     }
-    internal static unsafe int dbz(dl* self, ATL.lh* source) {
+    internal static unsafe int QueryMapiAttachment(INetMapiAttachmentPtr* self, ATL.CComObjectMapiAttachment* source) {
         return QueryInto(source, IID_INetMapiAttachment, (void**)self);
     }
     /// <summary>
@@ -324,7 +324,7 @@ internal partial class Module1 {
     /// Compares the two objects by their IUnknown, as _com_ptr_t does: 0 when they are the same
     /// object; a failed query is raised.
     /// </summary>
-    internal static unsafe int dbs(dl* self, INetMapiAttachment* attachment) {
+    internal static unsafe int CompareMapiAttachments(INetMapiAttachmentPtr* self, INetMapiAttachment* attachment) {
         nint first = IdentityOf((void*)*(int*)self);
         nint second = IdentityOf(attachment);
         return first == second ? 0 : (first < second ? -1 : 1);
@@ -342,12 +342,12 @@ internal partial class Module1 {
         ReleaseObject((void*)unknown);
         return unknown;
     }
-    internal static unsafe void dbx(dl* elements, uint count) {
+    internal static unsafe void ClearArrayElements(INetMapiAttachmentPtr* elements, uint count) {
         for (uint index = 0; index < count; index++) {
             *(int*)((nint)elements + (nint)(index * 4)) = 0;
         }
     }
-    internal static unsafe void dby(dl* elements, uint count) {
+    internal static unsafe void ReleaseArrayElements(INetMapiAttachmentPtr* elements, uint count) {
         for (uint index = 0; index < count; index++) {
             int* slot = (int*)((nint)elements + (nint)(index * 4));
             int item = *slot;
@@ -357,7 +357,7 @@ internal partial class Module1 {
             }
         }
     }
-    internal static unsafe int dfr(NativeValue* value, char** result) {
+    internal static unsafe int GetNativeValue(NativeValue* value, char** result) {
         if (result == null) {
             return -2147467261;
         }
@@ -365,7 +365,7 @@ internal partial class Module1 {
         *(int*)result = (int)bstr;
         return bstr == null ? -2147024882 : 0;
     }
-    internal static unsafe int dfs(NativeValue* value, char* text) {
+    internal static unsafe int SetNativeValue(NativeValue* value, char* text) {
         NativeValueAssign(value, text);
         return 0;
     }

@@ -1801,7 +1801,7 @@ internal partial class Module1 {
     /// <summary>
     /// Each of these dispatch objects reports one type info. A null out-pointer returns E_POINTER.
     /// </summary>
-    internal static unsafe int GetTypeInfoCount(ATL.ev* self, uint* pctinfo) {
+    internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplMailError* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
@@ -1811,7 +1811,7 @@ internal partial class Module1 {
     internal static unsafe char* GetMailErrorDescription() {
         return (char*)0;
     }
-    internal static unsafe uint AddRef(ATL.ew* self) {
+    internal static unsafe uint AddRef(ATL.CComObjectMailError* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 8));
     }
     /// <summary>
@@ -1820,14 +1820,14 @@ internal partial class Module1 {
     internal static unsafe int CreateMailErrorInstance(void* pv, _GUID* riid, void** ppv) {
         int result;
         if (pv == null) {
-            result = cmp(null, riid, ppv);
+            result = CreateMailErrorObject(null, riid, ppv);
         }
         else {
-            result = cmq(pv, riid, ppv);
+            result = CreateMailErrorAggregate(pv, riid, ppv);
         }
         return result;
     }
-    internal static unsafe uint AddRef(ATL.ez* self) {
+    internal static unsafe uint AddRef(ATL.CComAggObjectMailError* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
     }
     internal static unsafe void DeleteModuleCriticalSection(ATL.cm* self) {
@@ -1886,7 +1886,7 @@ internal partial class Module1 {
     internal static unsafe char* GetAttachmentDescription() {
         return (char*)0;
     }
-    internal static unsafe int GetTypeInfoCount(ATL.gh* self, uint* pctinfo) {
+    internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplAttachment* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
@@ -1894,18 +1894,18 @@ internal partial class Module1 {
         return 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe gi* SetAttachment(gi* self, System.Net.Mail.Attachment attachment) {
+    internal static unsafe AttachmentHandle* SetAttachment(AttachmentHandle* self, System.Net.Mail.Attachment attachment) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Target = (object)attachment;
         return self;
     }
-    internal static unsafe System.Net.Mail.Attachment GetAttachment(gi* self) {
+    internal static unsafe System.Net.Mail.Attachment GetAttachment(AttachmentHandle* self) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         return (System.Net.Mail.Attachment)handle.Target;
     }
-    internal static unsafe uint AddRef(ATL.gj* self) {
+    internal static unsafe uint AddRef(ATL.CComObjectAttachment* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
     }
     /// <summary>
@@ -1915,7 +1915,7 @@ internal partial class Module1 {
     internal static unsafe int CreateAttachmentInstance(void* pv, _GUID* riid, void** ppv) {
         int result;
         if (pv == null) {
-            result = cpj(null, riid, ppv);
+            result = CreateAttachmentObject(null, riid, ppv);
         }
         else if (ppv == null) {
             result = -2147467261;
@@ -1926,7 +1926,7 @@ internal partial class Module1 {
         }
         return result;
     }
-    internal static unsafe System.Net.Mail.AttachmentCollection GetAttachmentCollection(gn* self) {
+    internal static unsafe System.Net.Mail.AttachmentCollection GetAttachmentCollection(AttachmentCollectionHandle* self) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         return (System.Net.Mail.AttachmentCollection)handle.Target;
@@ -1935,7 +1935,7 @@ internal partial class Module1 {
     /// Frees the handle at offset 12 and zeroes it, so a later release does not free it again.
     /// </summary>
     internal static unsafe void ReleaseAttachmentHandle(INetAttachmentImpl* self) {
-        gi* field = (gi*)((nint)self + 12);
+        AttachmentHandle* field = (AttachmentHandle*)((nint)self + 12);
         nint intPtr = new System.IntPtr(*(int*)field);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
@@ -1947,7 +1947,7 @@ internal partial class Module1 {
     internal static unsafe char* GetContentTypeDescription() {
         return (char*)0;
     }
-    internal static unsafe int GetTypeInfoCount(ATL.hm* self, uint* pctinfo) {
+    internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplContentType* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
@@ -1955,24 +1955,24 @@ internal partial class Module1 {
         return 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe hn* SetContentType(hn* self, System.Net.Mime.ContentType contentType) {
+    internal static unsafe ContentTypeHandle* SetContentType(ContentTypeHandle* self, System.Net.Mime.ContentType contentType) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Target = (object)contentType;
         return self;
     }
-    internal static unsafe System.Net.Mime.ContentType GetContentType(hn* self) {
+    internal static unsafe System.Net.Mime.ContentType GetContentType(ContentTypeHandle* self) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         return (System.Net.Mime.ContentType)handle.Target;
     }
-    internal static unsafe uint AddRef(ATL.ho* self) {
+    internal static unsafe uint AddRef(ATL.CComObjectContentType* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
     }
     internal static unsafe int CreateContentTypeInstance(void* pv, _GUID* riid, void** ppv) {
         int result;
         if (pv == null) {
-            result = cqm(null, riid, ppv);
+            result = CreateContentTypeObject(null, riid, ppv);
         }
         else if (ppv == null) {
             result = -2147467261;
@@ -1984,7 +1984,7 @@ internal partial class Module1 {
         return result;
     }
     internal static unsafe void ReleaseContentTypeHandle(INetContentTypeImpl* self) {
-        hn* field = (hn*)((nint)self + 12);
+        ContentTypeHandle* field = (ContentTypeHandle*)((nint)self + 12);
         nint intPtr = new System.IntPtr(*(int*)field);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
@@ -2007,20 +2007,20 @@ internal partial class Module1 {
     internal static unsafe char* GetNetworkCredentialDescription() {
         return (char*)0;
     }
-    internal static unsafe int GetTypeInfoCount(ATL.ig* self, uint* pctinfo) {
+    internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplNetworkCredential* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
         *(int*)pctinfo = 1;
         return 0;
     }
-    internal static unsafe uint AddRef(ATL.ii* self) {
+    internal static unsafe uint AddRef(ATL.CComObjectNetworkCredential* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
     }
     internal static unsafe int CreateNetworkCredentialInstance(void* pv, _GUID* riid, void** ppv) {
         int result;
         if (pv == null) {
-            result = csy(null, riid, ppv);
+            result = CreateNetworkCredentialObject(null, riid, ppv);
         }
         else if (ppv == null) {
             result = -2147467261;
@@ -2031,14 +2031,14 @@ internal partial class Module1 {
         }
         return result;
     }
-    internal static unsafe int GetTypeInfoCount(ATL.il* self, uint* pctinfo) {
+    internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplCredentialCache* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
         *(int*)pctinfo = 1;
         return 0;
     }
-    internal static unsafe System.Net.CredentialCache GetCredentialCache(im* self) {
+    internal static unsafe System.Net.CredentialCache GetCredentialCache(CredentialCacheHandle* self) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         return (System.Net.CredentialCache)handle.Target;
@@ -2046,23 +2046,23 @@ internal partial class Module1 {
     internal static unsafe char* GetCredentialCacheDescription() {
         return (char*)0;
     }
-    internal static unsafe uint AddRef(ATL.io* self) {
+    internal static unsafe uint AddRef(ATL.CComObjectCredentialCache* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
     }
     internal static unsafe int CreateCredentialCacheInstance(void* pv, _GUID* riid, void** ppv) {
         int result;
         if (pv == null) {
-            result = csz(null, riid, ppv);
+            result = CreateCredentialCacheObject(null, riid, ppv);
         }
         else {
-            result = cta(pv, riid, ppv);
+            result = CreateCredentialCacheAggregate(pv, riid, ppv);
         }
         return result;
     }
     internal static unsafe char* GetCredentialsByHostDescription() {
         return (char*)0;
     }
-    internal static unsafe int GetTypeInfoCount(ATL.iq* self, uint* pctinfo) {
+    internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplCredentialsByHost* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
@@ -2070,72 +2070,72 @@ internal partial class Module1 {
         return 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe ir* SetCredentialHandle(ir* self, System.Net.NetworkCredential credential) {
+    internal static unsafe NetworkCredentialHandle* SetCredentialHandle(NetworkCredentialHandle* self, System.Net.NetworkCredential credential) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Target = (object)credential;
         return self;
     }
-    internal static unsafe System.Net.NetworkCredential GetCredentialHandle(ir* self) {
+    internal static unsafe System.Net.NetworkCredential GetCredentialHandle(NetworkCredentialHandle* self) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         return (System.Net.NetworkCredential)handle.Target;
     }
-    internal static unsafe System.Net.NetworkCredential GetCredentialHandleValue(ir* self) {
+    internal static unsafe System.Net.NetworkCredential GetCredentialHandleValue(NetworkCredentialHandle* self) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         return (System.Net.NetworkCredential)handle.Target;
     }
-    internal static unsafe uint AddRef(ATL.it* self) {
+    internal static unsafe uint AddRef(ATL.CComObjectMailMessage* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
     }
     internal static unsafe int CreateMailMessageInstance(void* pv, _GUID* riid, void** ppv) {
         int result;
         if (pv == null) {
-            result = ctb(null, riid, ppv);
+            result = CreateMailMessageObject(null, riid, ppv);
         }
         else {
-            result = ctc(pv, riid, ppv);
+            result = CreateMailMessageAggregate(pv, riid, ppv);
         }
         return result;
     }
     internal static unsafe void ReleaseMailMessageHandle(INetMailMessageImpl* self) {
-        ih* field = (ih*)((nint)self + 12);
+        MailMessageHandle* field = (MailMessageHandle*)((nint)self + 12);
         nint intPtr = new System.IntPtr(*(int*)field);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
         *(int*)field = 0;
     }
     internal static unsafe void ReleaseCredentialCacheHandle(INetCredentialCacheImpl* self) {
-        im* field = (im*)((nint)self + 12);
+        CredentialCacheHandle* field = (CredentialCacheHandle*)((nint)self + 12);
         nint intPtr = new System.IntPtr(*(int*)field);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
         *(int*)field = 0;
     }
     internal static unsafe void ReleaseNetworkCredentialHandle(INetNetworkCredentialImpl* self) {
-        ir* field = (ir*)((nint)self + 12);
+        NetworkCredentialHandle* field = (NetworkCredentialHandle*)((nint)self + 12);
         nint intPtr = new System.IntPtr(*(int*)field);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
         *(int*)field = 0;
     }
-    internal static unsafe void ReleaseCredentialCacheField(ij* self) {
-        im* field = (im*)((nint)self + 12);
+    internal static unsafe void ReleaseCredentialCacheField(CNetCredentialCache* self) {
+        CredentialCacheHandle* field = (CredentialCacheHandle*)((nint)self + 12);
         nint intPtr = new System.IntPtr(*(int*)field);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
         *(int*)field = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeCredentialCacheHandle(im* self) {
+    internal static unsafe void FreeCredentialCacheHandle(CredentialCacheHandle* self) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
         *(int*)self = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeNetworkCredentialHandle(ir* self) {
+    internal static unsafe void FreeNetworkCredentialHandle(NetworkCredentialHandle* self) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
@@ -2145,7 +2145,7 @@ internal partial class Module1 {
     /// Puts a new, empty CredentialCache behind the handle, then returns 1 only if the handle's
     /// target reads back as null.
     /// </summary>
-    internal static unsafe int CheckCredentialCacheEmpty(ij* self) {
+    internal static unsafe int CheckCredentialCacheEmpty(CNetCredentialCache* self) {
         int result = 0;
         System.Net.CredentialCache credentialCache = new System.Net.CredentialCache();
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 12));
@@ -2158,34 +2158,34 @@ internal partial class Module1 {
         }
         return result;
     }
-    internal static unsafe uint AddRef(ATL.iu* self) {
+    internal static unsafe uint AddRef(ATL.CComAggObjectCredentialCache* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
     }
-    internal static unsafe uint AddRef(ATL.iw* self) {
+    internal static unsafe uint AddRef(ATL.CComAggObjectMailMessage* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
     }
     internal static unsafe void ReleaseCredentialCacheImplHandle(ATL.iv* self) {
-        im* field = (im*)((nint)self + 12);
+        CredentialCacheHandle* field = (CredentialCacheHandle*)((nint)self + 12);
         nint intPtr = new System.IntPtr(*(int*)field);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
         *(int*)field = 0;
     }
     internal static unsafe void ReleaseNetworkCredentialImplHandle(ATL.ix* self) {
-        ir* field = (ir*)((nint)self + 12);
+        NetworkCredentialHandle* field = (NetworkCredentialHandle*)((nint)self + 12);
         nint intPtr = new System.IntPtr(*(int*)field);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
         *(int*)field = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe im* CreateCredentialCacheHandle(im* self) {
+    internal static unsafe CredentialCacheHandle* CreateCredentialCacheHandle(CredentialCacheHandle* self) {
         System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(int*)self = (int)intPtr.ToPointer();
         return self;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe ir* CreateNetworkCredentialHandle(ir* self) {
+    internal static unsafe NetworkCredentialHandle* CreateNetworkCredentialHandle(NetworkCredentialHandle* self) {
         System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(int*)self = (int)intPtr.ToPointer();
         return self;
@@ -2201,7 +2201,7 @@ internal partial class Module1 {
     internal static unsafe char* GetMailAddressDescription() {
         return (char*)0;
     }
-    internal static unsafe int GetTypeInfoCount(ATL.js* self, uint* pctinfo) {
+    internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplMailAddress* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
@@ -2209,29 +2209,29 @@ internal partial class Module1 {
         return 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe jt* SetMailAddressHandle(jt* self, System.Net.Mail.MailAddress address) {
+    internal static unsafe MailAddressHandle* SetMailAddressHandle(MailAddressHandle* self, System.Net.Mail.MailAddress address) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Target = (object)address;
         return self;
     }
-    internal static unsafe System.Net.Mail.MailAddress GetMailAddressHandle(jt* self) {
+    internal static unsafe System.Net.Mail.MailAddress GetMailAddressHandle(MailAddressHandle* self) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         return (System.Net.Mail.MailAddress)handle.Target;
     }
-    internal static unsafe System.Net.Mail.MailAddress GetMailAddressHandleValue(jt* self) {
+    internal static unsafe System.Net.Mail.MailAddress GetMailAddressHandleValue(MailAddressHandle* self) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         return (System.Net.Mail.MailAddress)handle.Target;
     }
-    internal static unsafe uint AddRef(ATL.ju* self) {
+    internal static unsafe uint AddRef(ATL.CComObjectMailAddress* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
     }
     internal static unsafe int CreateMailAddressInstance(void* pv, _GUID* riid, void** ppv) {
         int result;
         if (pv == null) {
-            result = cvr(null, riid, ppv);
+            result = CreateMailAddressObject(null, riid, ppv);
         }
         else if (ppv == null) {
             result = -2147467261;
@@ -2242,13 +2242,13 @@ internal partial class Module1 {
         }
         return result;
     }
-    internal static unsafe System.Net.Mail.MailAddressCollection GetMailAddressCollection(jy* self) {
+    internal static unsafe System.Net.Mail.MailAddressCollection GetMailAddressCollection(MailAddressCollectionHandle* self) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         return (System.Net.Mail.MailAddressCollection)handle.Target;
     }
     internal static unsafe void ReleaseMailAddressHandle(INetMailAddressImpl* self) {
-        jt* field = (jt*)((nint)self + 12);
+        MailAddressHandle* field = (MailAddressHandle*)((nint)self + 12);
         nint intPtr = new System.IntPtr(*(int*)field);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
@@ -2272,75 +2272,75 @@ internal partial class Module1 {
         }
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe ih* SetMailMessageHandle(ih* self, System.Net.Mail.MailMessage message) {
+    internal static unsafe MailMessageHandle* SetMailMessageHandle(MailMessageHandle* self, System.Net.Mail.MailMessage message) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Target = (object)message;
         return self;
     }
-    internal static unsafe System.Net.Mail.MailMessage GetMailMessageHandle(ih* self) {
+    internal static unsafe System.Net.Mail.MailMessage GetMailMessageHandle(MailMessageHandle* self) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         return (System.Net.Mail.MailMessage)handle.Target;
     }
-    internal static unsafe System.Net.Mail.MailMessage GetMailMessageHandleValue(ih* self) {
+    internal static unsafe System.Net.Mail.MailMessage GetMailMessageHandleValue(MailMessageHandle* self) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         return (System.Net.Mail.MailMessage)handle.Target;
     }
-    internal static unsafe void SetMailAddressCollectionValue(jv* self, System.Net.Mail.MailAddressCollection Value) {
+    internal static unsafe void SetMailAddressCollectionValue(CNetMailAddressCollection* self, System.Net.Mail.MailAddressCollection Value) {
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 12));
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Target = (object)Value;
     }
-    internal static unsafe int GetTypeInfoCount(ATL.jx* self, uint* pctinfo) {
+    internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplMailAddressCollection* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
         *(int*)pctinfo = 1;
         return 0;
     }
-    internal static unsafe uint AddRef(ATL.jz* self) {
+    internal static unsafe uint AddRef(ATL.CComObjectMailAddressCollection* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
     }
-    internal static unsafe void SetAttachmentCollectionValue(gk* self, System.Net.Mail.AttachmentCollection Value) {
+    internal static unsafe void SetAttachmentCollectionValue(CNetAttachmentCollection* self, System.Net.Mail.AttachmentCollection Value) {
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 12));
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Target = (object)Value;
     }
-    internal static unsafe int GetTypeInfoCount(ATL.gm* self, uint* pctinfo) {
+    internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplAttachmentCollection* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
         *(int*)pctinfo = 1;
         return 0;
     }
-    internal static unsafe uint AddRef(ATL.go* self) {
+    internal static unsafe uint AddRef(ATL.CComObjectAttachmentCollection* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
     }
     internal static unsafe void ReleaseMailAddressCollectionHandle(INetMailAddressCollectionImpl* self) {
-        jy* field = (jy*)((nint)self + 12);
+        MailAddressCollectionHandle* field = (MailAddressCollectionHandle*)((nint)self + 12);
         nint intPtr = new System.IntPtr(*(int*)field);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
         *(int*)field = 0;
     }
     internal static unsafe void ReleaseAttachmentCollectionHandle(INetAttachmentCollectionImpl* self) {
-        gn* field = (gn*)((nint)self + 12);
+        AttachmentCollectionHandle* field = (AttachmentCollectionHandle*)((nint)self + 12);
         nint intPtr = new System.IntPtr(*(int*)field);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
         *(int*)field = 0;
     }
-    internal static unsafe void ReleaseAddressCollectionField(jv* self) {
-        jy* field = (jy*)((nint)self + 12);
+    internal static unsafe void ReleaseAddressCollectionField(CNetMailAddressCollection* self) {
+        MailAddressCollectionHandle* field = (MailAddressCollectionHandle*)((nint)self + 12);
         nint intPtr = new System.IntPtr(*(int*)field);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
         *(int*)field = 0;
     }
-    internal static unsafe void ReleaseAttachmentCollectionField(gk* self) {
-        gn* field = (gn*)((nint)self + 12);
+    internal static unsafe void ReleaseAttachmentCollectionField(CNetAttachmentCollection* self) {
+        AttachmentCollectionHandle* field = (AttachmentCollectionHandle*)((nint)self + 12);
         nint intPtr = new System.IntPtr(*(int*)field);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
@@ -2363,38 +2363,38 @@ internal partial class Module1 {
     internal static unsafe char* GetSmtpClientDescription() {
         return (char*)0;
     }
-    internal static unsafe int GetTypeInfoCount(ATL.kv* self, uint* pctinfo) {
+    internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplSmtpClient* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
         *(int*)pctinfo = 1;
         return 0;
     }
-    internal static unsafe System.Net.Mail.SmtpClient GetSmtpClient(kw* self) {
+    internal static unsafe System.Net.Mail.SmtpClient GetSmtpClient(SmtpClientHandle* self) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         return (System.Net.Mail.SmtpClient)handle.Target;
     }
-    internal static unsafe uint AddRef(ATL.kx* self) {
+    internal static unsafe uint AddRef(ATL.CComObjectSmtpClient* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
     }
     internal static unsafe int CreateSmtpClientInstance(void* pv, _GUID* riid, void** ppv) {
         int result;
         if (pv == null) {
-            result = czp(null, riid, ppv);
+            result = CreateSmtpClientObject(null, riid, ppv);
         }
         else {
-            result = czq(pv, riid, ppv);
+            result = CreateSmtpClientAggregate(pv, riid, ppv);
         }
         return result;
     }
-    internal static unsafe void SetCredentialCacheValue(ij* self, System.Net.CredentialCache Value) {
+    internal static unsafe void SetCredentialCacheValue(CNetCredentialCache* self, System.Net.CredentialCache Value) {
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 12));
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Target = (object)Value;
     }
     internal static unsafe void ReleaseSmtpClientHandle(INetSmtpClientImpl* self) {
-        kw* field = (kw*)((nint)self + 12);
+        SmtpClientHandle* field = (SmtpClientHandle*)((nint)self + 12);
         nint intPtr = new System.IntPtr(*(int*)field);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
@@ -2403,18 +2403,18 @@ internal partial class Module1 {
     /// <summary>
     /// Same as CreateSmtpClientHandle, but this type keeps its handle at offset 24.
     /// </summary>
-    internal static unsafe int CreateSmtpClientField(ATL.ky* self) {
+    internal static unsafe int CreateSmtpClientField(ATL.CComAggObjectSmtpClient* self) {
         System.Net.Mail.SmtpClient smtpClient = new System.Net.Mail.SmtpClient();
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 24));
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Target = (object)smtpClient;
         return 0;
     }
-    internal static unsafe uint AddRef(ATL.ky* self) {
+    internal static unsafe uint AddRef(ATL.CComAggObjectSmtpClient* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
     }
     internal static unsafe void ReleaseSmtpHandle(ATL.kz* self) {
-        kw* field = (kw*)((nint)self + 12);
+        SmtpClientHandle* field = (SmtpClientHandle*)((nint)self + 12);
         nint intPtr = new System.IntPtr(*(int*)field);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         handle.Free();
@@ -2424,22 +2424,22 @@ internal partial class Module1 {
     /// The pointer starts cleared so a failed query leaves it null. E_NOINTERFACE is tolerated and
     /// leaves it empty; any other failure is raised as a COM error.
     /// </summary>
-    internal static unsafe ic* ConstructCredentialsByHostPointer(ic* self, INetCredentialsByHost* source) {
+    internal static unsafe INetCredentialsByHostPtr* ConstructCredentialsByHostPointer(INetCredentialsByHostPtr* self, INetCredentialsByHost* source) {
         *(int*)self = 0;
-        int result = daf(self, source);
+        int result = QueryCredentialsByHost(self, source);
         if (result < 0 && result != -2147467262) {
             _com_issue_error(result);
         }
         return self;
     }
-    internal static unsafe int GetTypeInfoCount(ATL.lg* self, uint* pctinfo) {
+    internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplMapiAttachment* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
         *(int*)pctinfo = 1;
         return 0;
     }
-    internal static unsafe uint AddRef(ATL.lh* self) {
+    internal static unsafe uint AddRef(ATL.CComObjectMapiAttachment* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
     }
     internal static unsafe int GetTypeInfoCount(ATL.le* self, uint* pctinfo) {
@@ -2450,10 +2450,10 @@ internal partial class Module1 {
         return 0;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool IsSameMapiAttachment(dl* self, INetMapiAttachment* attachment) {
+    internal static unsafe bool IsSameMapiAttachment(INetMapiAttachmentPtr* self, INetMapiAttachment* attachment) {
         // Two references match if they are the same pointer, or if the deeper comparison reports
         // them equal.
-        bool result = *(int*)self == (nint)attachment || dbs(self, attachment) == 0;
+        bool result = *(int*)self == (nint)attachment || CompareMapiAttachments(self, attachment) == 0;
         return result;
     }
     /// <summary>
@@ -2463,7 +2463,7 @@ internal partial class Module1 {
     internal static unsafe void ResetAtlArray(ATL.CAtlArray* self) {
         uint data = (uint)(*(int*)self);
         if (data != 0) {
-            dby((dl*)data, (uint)(*(int*)((nint)self + 4)));
+            ReleaseArrayElements((INetMapiAttachmentPtr*)data, (uint)(*(int*)((nint)self + 4)));
             free((void*)*(int*)self);
             *(int*)self = 0;
         }
@@ -2473,17 +2473,17 @@ internal partial class Module1 {
     /// <summary>
     /// Indexes of size or more raise E_INVALIDARG. Elements are 4 bytes wide.
     /// </summary>
-    internal static unsafe dl* GetArrayElementAt(ATL.CAtlArray* self, uint iElement) {
+    internal static unsafe INetMapiAttachmentPtr* GetArrayElementAt(ATL.CAtlArray* self, uint iElement) {
         if (iElement >= (uint)(*(int*)((nint)self + 4))) {
             ThrowIfFailed(-2147024809);
         }
-        return (dl*)((int)(iElement * 4) + *(int*)self);
+        return (INetMapiAttachmentPtr*)((int)(iElement * 4) + *(int*)self);
     }
-    internal static unsafe dl* GetArrayElementAtConst(ATL.CAtlArray* self, uint iElement) {
+    internal static unsafe INetMapiAttachmentPtr* GetArrayElementAtConst(ATL.CAtlArray* self, uint iElement) {
         if (iElement >= (uint)(*(int*)((nint)self + 4))) {
             ThrowIfFailed(-2147024809);
         }
-        return (dl*)((int)(iElement * 4) + *(int*)self);
+        return (INetMapiAttachmentPtr*)((int)(iElement * 4) + *(int*)self);
     }
     /// <summary>
     /// The check on end rejects ranges whose iElement + nCount wraps past 2^32. The removed
@@ -2495,10 +2495,10 @@ internal partial class Module1 {
             uint size = (uint)(*(int*)((nint)self + 4));
             if (end <= size) {
                 uint remaining = size - end;
-                dby((dl*)((int)(iElement * 4) + *(int*)self), nCount);
+                ReleaseArrayElements((INetMapiAttachmentPtr*)((int)(iElement * 4) + *(int*)self), nCount);
                 if (remaining > 0) {
                     int data = *(int*)self;
-                    MoveArrayElements((dl*)(data + (int)(iElement * 4)), (dl*)(data + (int)(end * 4)), remaining);
+                    MoveArrayElements((INetMapiAttachmentPtr*)(data + (int)(iElement * 4)), (INetMapiAttachmentPtr*)(data + (int)(end * 4)), remaining);
                 }
                 *(int*)((nint)self + 4) = *(int*)((nint)self + 4) - (int)nCount;
                 return;
@@ -2506,15 +2506,15 @@ internal partial class Module1 {
         }
         ThrowIfFailed(-2147024809);
     }
-    internal static unsafe dl* CreateArrayFromHandle(dl* self, ATL.lh* source) {
+    internal static unsafe INetMapiAttachmentPtr* ConstructMapiAttachmentPointer(INetMapiAttachmentPtr* self, ATL.CComObjectMapiAttachment* source) {
         *(int*)self = 0;
-        int result = dbz(self, source);
+        int result = QueryMapiAttachment(self, source);
         if (result < 0 && result != -2147467262) {
             _com_issue_error(result);
         }
         return self;
     }
-    internal static unsafe void MoveArrayElements(dl* pDest, dl* pSrc, uint nElements) {
+    internal static unsafe void MoveArrayElements(INetMapiAttachmentPtr* pDest, INetMapiAttachmentPtr* pSrc, uint nElements) {
         uint byteCount = nElements * 4;
         switch (memmove_s(pDest, byteCount, pSrc, byteCount)) {
         case 0:
@@ -2543,7 +2543,7 @@ internal partial class Module1 {
         if (nNewSize == 0) {
             uint data = (uint)(*(int*)self);
             if (data != 0) {
-                dby((dl*)data, (uint)(*(int*)((nint)self + 4)));
+                ReleaseArrayElements((INetMapiAttachmentPtr*)data, (uint)(*(int*)((nint)self + 4)));
                 free((void*)*(int*)self);
                 *(int*)self = 0;
             }
@@ -2553,10 +2553,10 @@ internal partial class Module1 {
         else if (nNewSize <= (uint)(*(int*)((nint)self + 8))) {
             uint size = (uint)(*(int*)((nint)self + 4));
             if (nNewSize > size) {
-                dbx((dl*)((int)(size * 4) + *(int*)self), nNewSize - size);
+                ClearArrayElements((INetMapiAttachmentPtr*)((int)(size * 4) + *(int*)self), nNewSize - size);
             }
             else if (size > nNewSize) {
-                dby((dl*)((int)(nNewSize * 4) + *(int*)self), size - nNewSize);
+                ReleaseArrayElements((INetMapiAttachmentPtr*)((int)(nNewSize * 4) + *(int*)self), size - nNewSize);
             }
             *(int*)((nint)self + 4) = (int)nNewSize;
         }
@@ -2565,7 +2565,7 @@ internal partial class Module1 {
                 return false;
             }
             uint size = (uint)(*(int*)((nint)self + 4));
-            dbx((dl*)((int)(size * 4) + *(int*)self), nNewSize - size);
+            ClearArrayElements((INetMapiAttachmentPtr*)((int)(size * 4) + *(int*)self), nNewSize - size);
             *(int*)((nint)self + 4) = (int)nNewSize;
         }
         return true;
@@ -2619,13 +2619,13 @@ internal partial class Module1 {
         else {
             newCapacity = nNewSize;
         }
-        dl* newData = (dl*)calloc(newCapacity, 4u);
+        INetMapiAttachmentPtr* newData = (INetMapiAttachmentPtr*)calloc(newCapacity, 4u);
         if (newData == null) {
             return false;
         }
         // Elements are moved bitwise into the new block and the old block is freed without running
         // destructors, because ownership moves to the new block.
-        MoveArrayElements(newData, (dl*)*(int*)self, (uint)(*(int*)((nint)self + 4)));
+        MoveArrayElements(newData, (INetMapiAttachmentPtr*)*(int*)self, (uint)(*(int*)((nint)self + 4)));
         free((void*)*(int*)self);
         *(int*)self = (int)newData;
         *(int*)((nint)self + 8) = (int)newCapacity;
@@ -2682,7 +2682,7 @@ internal partial class Module1 {
             *(int*)Value = 0;
         }
     }
-    internal static unsafe int GetTypeInfoCount(ATL.ma* self, uint* pctinfo) {
+    internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplMapi* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
@@ -2692,23 +2692,23 @@ internal partial class Module1 {
     internal static unsafe char* GetMapiDescription() {
         return (char*)0;
     }
-    internal static unsafe uint AddRef(ATL.mb* self) {
+    internal static unsafe uint AddRef(ATL.CComObjectMapi* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 8));
     }
     internal static unsafe int CreateMapiInstance(void* pv, _GUID* riid, void** ppv) {
         int result;
         if (pv == null) {
-            result = dej(null, riid, ppv);
+            result = CreateMapiObject(null, riid, ppv);
         }
         else {
-            result = dek(pv, riid, ppv);
+            result = CreateMapiAggregate(pv, riid, ppv);
         }
         return result;
     }
     internal static unsafe char* GetMapiSessionDescription() {
         return (char*)0;
     }
-    internal static unsafe int GetTypeInfoCount(ATL.lw* self, uint* pctinfo) {
+    internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplMapiSession* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
@@ -2718,7 +2718,7 @@ internal partial class Module1 {
     /// <summary>
     /// A missing message raises E_POINTER instead of returning null.
     /// </summary>
-    internal static unsafe INetMapiMessage* GetMapiMessageOrThrow(dn* self) {
+    internal static unsafe INetMapiMessage* GetMapiMessageOrThrow(INetMapiMessagePtr* self) {
         uint message = (uint)(*(int*)self);
         if (message == 0) {
             _com_issue_error(-2147467261);
@@ -2730,19 +2730,19 @@ internal partial class Module1 {
     /// pointer is empty.
     /// </summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool IsNullMapiMessage(dn* self, int @null) {
+    internal static unsafe bool IsNullMapiMessage(INetMapiMessagePtr* self, int @null) {
         if (@null != 0) {
             _com_issue_error(-2147467261);
         }
         return *(int*)self == 0;
     }
-    internal static unsafe uint AddRef(ATL.mc* self) {
+    internal static unsafe uint AddRef(ATL.CComObjectMapiSession* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
     }
     internal static unsafe int CreateMapiSessionInstance(void* pv, _GUID* riid, void** ppv) {
         int result;
         if (pv == null) {
-            result = del(null, riid, ppv);
+            result = CreateMapiSessionObject(null, riid, ppv);
         }
         else if (ppv == null) {
             result = -2147467261;
@@ -2753,14 +2753,14 @@ internal partial class Module1 {
         }
         return result;
     }
-    internal static unsafe IStringList* GetStringListOrThrow(cv* self) {
+    internal static unsafe IStringList* GetStringListOrThrow(IStringListPtr* self) {
         uint list = (uint)(*(int*)self);
         if (list == 0) {
             _com_issue_error(-2147467261);
         }
         return (IStringList*)list;
     }
-    internal static unsafe uint AddRef(ATL.md* self) {
+    internal static unsafe uint AddRef(ATL.CComAggObjectMapi* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
     }
     internal static unsafe void DisposeMapiException(ENetMapiException* self) {
@@ -2774,40 +2774,40 @@ internal partial class Module1 {
     /// helpers serve each of them.
     /// </summary>
     internal static unsafe int GetMapiMessageProperty1(INetMapiMessageImpl* self, char** Result) {
-        return dfr((NativeValue*)((nint)self + 28), Result);
+        return GetNativeValue((NativeValue*)((nint)self + 28), Result);
     }
     internal static unsafe int SetMapiMessageProperty1(INetMapiMessageImpl* self, char* Value) {
-        return dfs((NativeValue*)((nint)self + 28), Value);
+        return SetNativeValue((NativeValue*)((nint)self + 28), Value);
     }
     internal static unsafe int GetMapiMessageProperty2(INetMapiMessageImpl* self, char** Result) {
-        return dfr((NativeValue*)((nint)self + 32), Result);
+        return GetNativeValue((NativeValue*)((nint)self + 32), Result);
     }
     internal static unsafe int SetMapiMessageProperty2(INetMapiMessageImpl* self, char* Value) {
-        return dfs((NativeValue*)((nint)self + 32), Value);
+        return SetNativeValue((NativeValue*)((nint)self + 32), Value);
     }
     internal static unsafe int GetMapiMessageProperty3(INetMapiMessageImpl* self, char** Result) {
-        return dfr((NativeValue*)((nint)self + 36), Result);
+        return GetNativeValue((NativeValue*)((nint)self + 36), Result);
     }
     internal static unsafe int SetMapiMessageProperty3(INetMapiMessageImpl* self, char* Value) {
-        return dfs((NativeValue*)((nint)self + 36), Value);
+        return SetNativeValue((NativeValue*)((nint)self + 36), Value);
     }
     internal static unsafe char* GetMapiMessageDescription() {
         return (char*)0;
     }
-    internal static unsafe int GetTypeInfoCount(ATL.mi* self, uint* pctinfo) {
+    internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplMapiMessage* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
         *(int*)pctinfo = 1;
         return 0;
     }
-    internal static unsafe uint AddRef(ATL.mj* self) {
+    internal static unsafe uint AddRef(ATL.CComObjectMapiMessage* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
     }
     internal static unsafe int CreateMapiMessageInstance(void* pv, _GUID* riid, void** ppv) {
         int result;
         if (pv == null) {
-            result = dgx(null, riid, ppv);
+            result = CreateMapiMessageObject(null, riid, ppv);
         }
         else if (ppv == null) {
             result = -2147467261;

@@ -21,22 +21,22 @@ using System.Runtime.InteropServices;
 internal struct PostRawDllMain { }
 
 // Slots of 4 bytes: GC handles of the wrapped System.Net objects and COM interface pointers.
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct gi { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct gn { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct hn { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ih { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct im { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ir { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jt { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jy { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct kw { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ic { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct dl { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct dn { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct cv { }
-internal struct gk { }
-internal struct ij { }
-internal struct jv { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct AttachmentHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct AttachmentCollectionHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ContentTypeHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct MailMessageHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CredentialCacheHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct NetworkCredentialHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct MailAddressHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct MailAddressCollectionHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct SmtpClientHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct INetCredentialsByHostPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct INetMapiAttachmentPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct INetMapiMessagePtr { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct IStringListPtr { }
+internal struct CNetAttachmentCollection { }
+internal struct CNetCredentialCache { }
+internal struct CNetMailAddressCollection { }
 
 internal enum tagSYSKIND { SYS_WIN16, SYS_WIN32, SYS_MAC, SYS_WIN64 }
 internal enum tagSmtpStatusCode { }
@@ -151,46 +151,46 @@ namespace ATL {
     [StructLayout(LayoutKind.Sequential, Size = 260)] internal struct CTempByteBuffer256 { }
     internal struct CStringW { }
     internal struct cm { }
-    internal struct ev { }
-    internal struct ew { }
-    internal struct ez { }
-    internal struct gh { }
-    internal struct gj { }
-    internal struct gm { }
-    internal struct go { }
-    internal struct hm { }
-    internal struct ho { }
-    internal struct ig { }
-    internal struct ii { }
-    internal struct il { }
-    internal struct io { }
-    internal struct iq { }
-    internal struct it { }
-    internal struct iu { }
+    internal struct IDispatchImplMailError { }
+    internal struct CComObjectMailError { }
+    internal struct CComAggObjectMailError { }
+    internal struct IDispatchImplAttachment { }
+    internal struct CComObjectAttachment { }
+    internal struct IDispatchImplAttachmentCollection { }
+    internal struct CComObjectAttachmentCollection { }
+    internal struct IDispatchImplContentType { }
+    internal struct CComObjectContentType { }
+    internal struct IDispatchImplNetworkCredential { }
+    internal struct CComObjectNetworkCredential { }
+    internal struct IDispatchImplCredentialCache { }
+    internal struct CComObjectCredentialCache { }
+    internal struct IDispatchImplCredentialsByHost { }
+    internal struct CComObjectMailMessage { }
+    internal struct CComAggObjectCredentialCache { }
     internal struct iv { }
-    internal struct iw { }
+    internal struct CComAggObjectMailMessage { }
     internal struct ix { }
-    internal struct js { }
-    internal struct ju { }
-    internal struct jx { }
-    internal struct jz { }
-    internal struct kv { }
-    internal struct kx { }
-    internal struct ky { }
+    internal struct IDispatchImplMailAddress { }
+    internal struct CComObjectMailAddress { }
+    internal struct IDispatchImplMailAddressCollection { }
+    internal struct CComObjectMailAddressCollection { }
+    internal struct IDispatchImplSmtpClient { }
+    internal struct CComObjectSmtpClient { }
+    internal struct CComAggObjectSmtpClient { }
     internal struct kz { }
     internal struct le { }
-    internal struct lg { }
-    internal struct lh { }
+    internal struct IDispatchImplMapiAttachment { }
+    internal struct CComObjectMapiAttachment { }
     internal struct li { }
     /// <summary>An array: the data, the size, the capacity and the grow-by.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct CAtlArray { }
-    internal struct lw { }
+    internal struct IDispatchImplMapiSession { }
     internal struct CSimpleStringA { }
     internal struct CStringA { }
-    internal struct ma { }
-    internal struct mb { }
-    internal struct mc { }
-    internal struct md { }
-    internal struct mi { }
-    internal struct mj { }
+    internal struct IDispatchImplMapi { }
+    internal struct CComObjectMapi { }
+    internal struct CComObjectMapiSession { }
+    internal struct CComAggObjectMapi { }
+    internal struct IDispatchImplMapiMessage { }
+    internal struct CComObjectMapiMessage { }
 }

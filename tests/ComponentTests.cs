@@ -233,16 +233,16 @@ public unsafe class ComponentTests {
         int start = LockCount();
         foreach (int index in new[] { 9, 10 }) {
             int credential = CreateObject(Standalone[index].Create, Module1.IID_IUnknown), slot = -1;
-            Module1.ConstructCredentialsByHostPointer((ic*)&slot, (INetCredentialsByHost*)credential);
+            Module1.ConstructCredentialsByHostPointer((INetCredentialsByHostPtr*)&slot, (INetCredentialsByHost*)credential);
             Assert.Equal(credential, slot);
             Assert.Equal(1u, Release(slot));
             Assert.Equal(0u, Release(credential));
         }
         int address = CreateObject(Standalone[0].Create, Module1.IID_IUnknown), none = -1;
-        Module1.ConstructCredentialsByHostPointer((ic*)&none, (INetCredentialsByHost*)address);
+        Module1.ConstructCredentialsByHostPointer((INetCredentialsByHostPtr*)&none, (INetCredentialsByHost*)address);
         Assert.Equal(0, none);
         none = -1;
-        Module1.ConstructCredentialsByHostPointer((ic*)&none, null);
+        Module1.ConstructCredentialsByHostPointer((INetCredentialsByHostPtr*)&none, null);
         Assert.Equal(0, none);
         Assert.Equal(0u, Release(address));
         Assert.Equal(start, LockCount());
@@ -256,12 +256,12 @@ public unsafe class ComponentTests {
         nint Slot(uint index) => (nint)Module1.GetArrayElementAt(array, index);
         Assert.True(Module1.SetArraySize(array, 3, -1));
         for (uint index = 0; index < 3; index++) {
-            Module1.CreateArrayFromHandle((dl*)Slot(index), (ATL.lh*)probes[index]);
+            Module1.ConstructMapiAttachmentPointer((INetMapiAttachmentPtr*)Slot(index), (ATL.CComObjectMapiAttachment*)probes[index]);
             Assert.Equal(probes[index], *(int*)Slot(index));
             Assert.Equal(2, Live((int)index));
         }
         int message = CreateObject(Standalone[6].Create, Module1.IID_IUnknown), slot = -1;
-        Module1.CreateArrayFromHandle((dl*)&slot, (ATL.lh*)message);
+        Module1.ConstructMapiAttachmentPointer((INetMapiAttachmentPtr*)&slot, (ATL.CComObjectMapiAttachment*)message);
         Assert.Equal(0, slot);
         Release(message);
 
@@ -280,8 +280,8 @@ public unsafe class ComponentTests {
         Assert.Equal(probes[2], *(int*)Slot(1));
         Assert.Equal(0, *(int*)Slot(39));
         nint secondFace = NewProbe(probes[1]);
-        Assert.True(Module1.IsSameMapiAttachment((dl*)Slot(0), (INetMapiAttachment*)secondFace));
-        Assert.False(Module1.IsSameMapiAttachment((dl*)Slot(0), (INetMapiAttachment*)probes[2]));
+        Assert.True(Module1.IsSameMapiAttachment((INetMapiAttachmentPtr*)Slot(0), (INetMapiAttachment*)secondFace));
+        Assert.False(Module1.IsSameMapiAttachment((INetMapiAttachmentPtr*)Slot(0), (INetMapiAttachment*)probes[2]));
         Assert.Equal(2, Live(1));
         Assert.Equal(2, Live(2));
 
@@ -295,10 +295,10 @@ public unsafe class ComponentTests {
     [Fact]
     public void EmptySmartPointersRaiseEPointer() {
         nint empty = (nint)Module1.calloc(1, 4);
-        Assert.Equal(E_POINTER, Assert.Throws<COMException>(() => Module1.GetMapiMessageOrThrow((dn*)empty)).HResult);
-        Assert.Equal(E_POINTER, Assert.Throws<COMException>(() => Module1.IsNullMapiMessage((dn*)empty, 1)).HResult);
-        Assert.True(Module1.IsNullMapiMessage((dn*)empty, 0));
-        Assert.Equal(E_POINTER, Assert.Throws<COMException>(() => Module1.GetStringListOrThrow((cv*)empty)).HResult);
+        Assert.Equal(E_POINTER, Assert.Throws<COMException>(() => Module1.GetMapiMessageOrThrow((INetMapiMessagePtr*)empty)).HResult);
+        Assert.Equal(E_POINTER, Assert.Throws<COMException>(() => Module1.IsNullMapiMessage((INetMapiMessagePtr*)empty, 1)).HResult);
+        Assert.True(Module1.IsNullMapiMessage((INetMapiMessagePtr*)empty, 0));
+        Assert.Equal(E_POINTER, Assert.Throws<COMException>(() => Module1.GetStringListOrThrow((IStringListPtr*)empty)).HResult);
         Module1.free((void*)empty);
     }
 }

@@ -18,7 +18,7 @@ public unsafe class HelperTests {
             Assert.Equal("ab", new string(buffer));
             Assert.Throws<System.ArgumentException>(() => Module1.CopyStringCountChecked(buffer, 3u, text, 3u));
             Assert.Throws<System.ArgumentException>(() => Module1.CopyMemoryChecked(buffer, 4u, text, 6u));
-            Assert.Throws<System.ArgumentException>(() => Module1.MoveArrayElements((dl*)buffer, null, 1u));
+            Assert.Throws<System.ArgumentException>(() => Module1.MoveArrayElements((INetMapiAttachmentPtr*)buffer, null, 1u));
         }
         finally {
             Module1.free(buffer);
