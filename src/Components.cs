@@ -169,7 +169,7 @@ internal partial class Module1 {
         uint size = aggregated ? cls.Size + 12 : cls.Size;
         nint self = (nint)@new(size);
         if (self == 0) {
-            return -2147024882;
+            return E_OUTOFMEMORY;
         }
         for (uint offset = 0; offset < size; offset += 4) {
             *(int*)(self + (nint)offset) = 0;
@@ -213,7 +213,7 @@ internal partial class Module1 {
         return 0;
     }
     private static unsafe int ConstructCredentialCache(CNetCredentialCache* self) {
-        return CheckCredentialCacheEmpty(self) != 0 ? -2147024882 : 0;
+        return CheckCredentialCacheEmpty(self) != 0 ? E_OUTOFMEMORY : 0;
     }
     private static unsafe int ConstructMapiMessage(INetMapiMessageImpl* self) {
         for (int offset = 28; offset <= 36; offset += 4) {
@@ -363,7 +363,7 @@ internal partial class Module1 {
         }
         char* bstr = SysAllocString(NativeValueGetString(value));
         *(int*)result = (int)bstr;
-        return bstr == null ? -2147024882 : 0;
+        return bstr == null ? E_OUTOFMEMORY : 0;
     }
     internal static unsafe int SetNativeValue(NativeValue* value, char* text) {
         NativeValueAssign(value, text);

@@ -843,7 +843,7 @@ internal partial class Module1 {
     /// being treated as empty.
     /// </summary>
     internal static unsafe int DefaultDomainCallback(void* cookie) {
-        System.GC.KeepAlive((object)int.MaxValue);
+        System.GC.KeepAlive(int.MaxValue);
         return 0;
     }
     /// <summary>
@@ -1039,7 +1039,7 @@ internal partial class Module1 {
     internal static unsafe gcroot* SetHandleTarget(gcroot* self, string text) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
-        handle.Target = (object)text;
+        handle.Target = text;
         return self;
     }
     internal static unsafe string GetHandleTarget(gcroot* self) {
@@ -1213,7 +1213,7 @@ internal partial class Module1 {
     /// </summary>
     internal static unsafe char* FindExtension(char* psz) {
         if (psz == null) {
-            return (char*)0;
+            return null;
         }
         char* extension = null;
         char c = *psz;
@@ -1373,7 +1373,7 @@ internal partial class Module1 {
             result = 0;
         }
         catch when (System.Runtime.InteropServices.Marshal.GetExceptionCode() == -1073741801) {
-            result = -2147024882;
+            result = E_OUTOFMEMORY;
         }
         return result;
     }
@@ -1457,7 +1457,7 @@ internal partial class Module1 {
     internal static unsafe void AllocateBuffer(ATL.CTempCharBuffer1024* self, uint nBytes) {
         char* buffer = (char*)malloc(nBytes);
         if (buffer == null) {
-            ThrowIfFailed(-2147024882);
+            ThrowIfFailed(E_OUTOFMEMORY);
         }
         *(int*)self = (int)buffer;
     }
@@ -1558,7 +1558,7 @@ internal partial class Module1 {
     /// </summary>
     internal static unsafe char* FindChar(char* lpsz, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)] char ch) {
         if (lpsz == null) {
-            return (char*)0;
+            return null;
         }
         char c = *lpsz;
         while (c != '\0') {
@@ -1590,7 +1590,7 @@ internal partial class Module1 {
     internal static unsafe void AllocateBufferU(ATL.CTempCharBuffer256* self, uint nBytes) {
         char* buffer = (char*)malloc(nBytes);
         if (buffer == null) {
-            ThrowIfFailed(-2147024882);
+            ThrowIfFailed(E_OUTOFMEMORY);
         }
         *(int*)self = (int)buffer;
     }
@@ -1646,7 +1646,7 @@ internal partial class Module1 {
     internal static unsafe void AllocateByteBuffer(ATL.CTempByteBuffer256* self, uint nBytes) {
         byte* buffer = (byte*)malloc(nBytes);
         if (buffer == null) {
-            ThrowIfFailed(-2147024882);
+            ThrowIfFailed(E_OUTOFMEMORY);
         }
         *(int*)self = (int)buffer;
     }
@@ -1655,7 +1655,7 @@ internal partial class Module1 {
     /// HRESULT for any other code.
     /// </summary>
     internal static void ThrowIfFailed(int hr) {
-        if (hr == -2147024882) {
+        if (hr == E_OUTOFMEMORY) {
             AfxThrowMemoryException();
         }
         AfxThrowOleException(hr);
@@ -1805,11 +1805,11 @@ internal partial class Module1 {
         if (pctinfo == null) {
             return -2147467261;
         }
-        *(int*)pctinfo = 1;
+        *pctinfo = 1;
         return 0;
     }
     internal static unsafe char* GetMailErrorDescription() {
-        return (char*)0;
+        return null;
     }
     internal static unsafe uint AddRef(ATL.CComObjectMailError* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 8));
@@ -1846,14 +1846,14 @@ internal partial class Module1 {
             char* bstr = SysAllocString(pSrc);
             *(int*)self = (int)bstr;
             if (bstr == null) {
-                ThrowIfFailed(-2147024882);
+                ThrowIfFailed(E_OUTOFMEMORY);
             }
         }
         return self;
     }
 
     internal static unsafe ATL._ATL_CATMAP_ENTRY* GetCategoryMap() {
-        return (ATL._ATL_CATMAP_ENTRY*)0;
+        return null;
     }
     /// <summary>
     /// Checks the GUID, as four 32-bit words, against one fixed interface id.
@@ -1881,23 +1881,23 @@ internal partial class Module1 {
     internal static unsafe void SetAttachmentValue(INetAttachmentImpl* self, System.Net.Mail.Attachment Value) {
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 12));
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
-        handle.Target = (object)Value;
+        handle.Target = Value;
     }
     internal static unsafe char* GetAttachmentDescription() {
-        return (char*)0;
+        return null;
     }
     internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplAttachment* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
-        *(int*)pctinfo = 1;
+        *pctinfo = 1;
         return 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe AttachmentHandle* SetAttachment(AttachmentHandle* self, System.Net.Mail.Attachment attachment) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
-        handle.Target = (object)attachment;
+        handle.Target = attachment;
         return self;
     }
     internal static unsafe System.Net.Mail.Attachment GetAttachment(AttachmentHandle* self) {
@@ -1945,20 +1945,20 @@ internal partial class Module1 {
         return UpdateRegistryFromResourceS(atlModule, 105u, bRegister, 0);
     }
     internal static unsafe char* GetContentTypeDescription() {
-        return (char*)0;
+        return null;
     }
     internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplContentType* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
-        *(int*)pctinfo = 1;
+        *pctinfo = 1;
         return 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe ContentTypeHandle* SetContentType(ContentTypeHandle* self, System.Net.Mime.ContentType contentType) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
-        handle.Target = (object)contentType;
+        handle.Target = contentType;
         return self;
     }
     internal static unsafe System.Net.Mime.ContentType GetContentType(ContentTypeHandle* self) {
@@ -2002,16 +2002,16 @@ internal partial class Module1 {
     internal static unsafe void SetNetworkCredentialValue(INetNetworkCredentialImpl* self, System.Net.NetworkCredential Value) {
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 12));
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
-        handle.Target = (object)Value;
+        handle.Target = Value;
     }
     internal static unsafe char* GetNetworkCredentialDescription() {
-        return (char*)0;
+        return null;
     }
     internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplNetworkCredential* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
-        *(int*)pctinfo = 1;
+        *pctinfo = 1;
         return 0;
     }
     internal static unsafe uint AddRef(ATL.CComObjectNetworkCredential* self) {
@@ -2035,7 +2035,7 @@ internal partial class Module1 {
         if (pctinfo == null) {
             return -2147467261;
         }
-        *(int*)pctinfo = 1;
+        *pctinfo = 1;
         return 0;
     }
     internal static unsafe System.Net.CredentialCache GetCredentialCache(CredentialCacheHandle* self) {
@@ -2044,7 +2044,7 @@ internal partial class Module1 {
         return (System.Net.CredentialCache)handle.Target;
     }
     internal static unsafe char* GetCredentialCacheDescription() {
-        return (char*)0;
+        return null;
     }
     internal static unsafe uint AddRef(ATL.CComObjectCredentialCache* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 4));
@@ -2060,20 +2060,20 @@ internal partial class Module1 {
         return result;
     }
     internal static unsafe char* GetCredentialsByHostDescription() {
-        return (char*)0;
+        return null;
     }
     internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplCredentialsByHost* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
-        *(int*)pctinfo = 1;
+        *pctinfo = 1;
         return 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe NetworkCredentialHandle* SetCredentialHandle(NetworkCredentialHandle* self, System.Net.NetworkCredential credential) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
-        handle.Target = (object)credential;
+        handle.Target = credential;
         return self;
     }
     internal static unsafe System.Net.NetworkCredential GetCredentialHandle(NetworkCredentialHandle* self) {
@@ -2150,10 +2150,8 @@ internal partial class Module1 {
         System.Net.CredentialCache credentialCache = new System.Net.CredentialCache();
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 12));
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
-        handle.Target = (object)credentialCache;
-        nint intPtr2 = new System.IntPtr(*(int*)((nint)self + 12));
-        System.Runtime.InteropServices.GCHandle handle2 = (System.Runtime.InteropServices.GCHandle)intPtr2;
-        if (handle2.Target == null) {
+        handle.Target = credentialCache;
+        if (handle.Target == null) {
             result = 1;
         }
         return result;
@@ -2196,23 +2194,23 @@ internal partial class Module1 {
     internal static unsafe void SetMailAddressValue(INetMailAddressImpl* self, System.Net.Mail.MailAddress Value) {
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 12));
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
-        handle.Target = (object)Value;
+        handle.Target = Value;
     }
     internal static unsafe char* GetMailAddressDescription() {
-        return (char*)0;
+        return null;
     }
     internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplMailAddress* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
-        *(int*)pctinfo = 1;
+        *pctinfo = 1;
         return 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe MailAddressHandle* SetMailAddressHandle(MailAddressHandle* self, System.Net.Mail.MailAddress address) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
-        handle.Target = (object)address;
+        handle.Target = address;
         return self;
     }
     internal static unsafe System.Net.Mail.MailAddress GetMailAddressHandle(MailAddressHandle* self) {
@@ -2263,19 +2261,15 @@ internal partial class Module1 {
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
         if (handle.Target != null) {
             System.Text.Encoding utf8 = System.Text.Encoding.UTF8;
-            nint intPtr2 = new System.IntPtr(*(int*)((nint)self + 12));
-            System.Runtime.InteropServices.GCHandle handle2 = (System.Runtime.InteropServices.GCHandle)intPtr2;
-            ((System.Net.Mail.MailMessage)handle2.Target).BodyEncoding = utf8;
-            nint intPtr3 = new System.IntPtr(*(int*)((nint)self + 12));
-            System.Runtime.InteropServices.GCHandle handle3 = (System.Runtime.InteropServices.GCHandle)intPtr3;
-            ((System.Net.Mail.MailMessage)handle3.Target).SubjectEncoding = utf8;
+            ((System.Net.Mail.MailMessage)handle.Target).BodyEncoding = utf8;
+            ((System.Net.Mail.MailMessage)handle.Target).SubjectEncoding = utf8;
         }
     }
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe MailMessageHandle* SetMailMessageHandle(MailMessageHandle* self, System.Net.Mail.MailMessage message) {
         nint intPtr = new System.IntPtr(*(int*)self);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
-        handle.Target = (object)message;
+        handle.Target = message;
         return self;
     }
     internal static unsafe System.Net.Mail.MailMessage GetMailMessageHandle(MailMessageHandle* self) {
@@ -2291,13 +2285,13 @@ internal partial class Module1 {
     internal static unsafe void SetMailAddressCollectionValue(CNetMailAddressCollection* self, System.Net.Mail.MailAddressCollection Value) {
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 12));
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
-        handle.Target = (object)Value;
+        handle.Target = Value;
     }
     internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplMailAddressCollection* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
-        *(int*)pctinfo = 1;
+        *pctinfo = 1;
         return 0;
     }
     internal static unsafe uint AddRef(ATL.CComObjectMailAddressCollection* self) {
@@ -2306,13 +2300,13 @@ internal partial class Module1 {
     internal static unsafe void SetAttachmentCollectionValue(CNetAttachmentCollection* self, System.Net.Mail.AttachmentCollection Value) {
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 12));
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
-        handle.Target = (object)Value;
+        handle.Target = Value;
     }
     internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplAttachmentCollection* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
-        *(int*)pctinfo = 1;
+        *pctinfo = 1;
         return 0;
     }
     internal static unsafe uint AddRef(ATL.CComObjectAttachmentCollection* self) {
@@ -2357,17 +2351,17 @@ internal partial class Module1 {
         System.Net.Mail.SmtpClient smtpClient = new System.Net.Mail.SmtpClient();
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 12));
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
-        handle.Target = (object)smtpClient;
+        handle.Target = smtpClient;
         return 0;
     }
     internal static unsafe char* GetSmtpClientDescription() {
-        return (char*)0;
+        return null;
     }
     internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplSmtpClient* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
-        *(int*)pctinfo = 1;
+        *pctinfo = 1;
         return 0;
     }
     internal static unsafe System.Net.Mail.SmtpClient GetSmtpClient(SmtpClientHandle* self) {
@@ -2391,7 +2385,7 @@ internal partial class Module1 {
     internal static unsafe void SetCredentialCacheValue(CNetCredentialCache* self, System.Net.CredentialCache Value) {
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 12));
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
-        handle.Target = (object)Value;
+        handle.Target = Value;
     }
     internal static unsafe void ReleaseSmtpClientHandle(INetSmtpClientImpl* self) {
         SmtpClientHandle* field = (SmtpClientHandle*)((nint)self + 12);
@@ -2407,7 +2401,7 @@ internal partial class Module1 {
         System.Net.Mail.SmtpClient smtpClient = new System.Net.Mail.SmtpClient();
         nint intPtr = new System.IntPtr(*(int*)((nint)self + 24));
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
-        handle.Target = (object)smtpClient;
+        handle.Target = smtpClient;
         return 0;
     }
     internal static unsafe uint AddRef(ATL.CComAggObjectSmtpClient* self) {
@@ -2436,7 +2430,7 @@ internal partial class Module1 {
         if (pctinfo == null) {
             return -2147467261;
         }
-        *(int*)pctinfo = 1;
+        *pctinfo = 1;
         return 0;
     }
     internal static unsafe uint AddRef(ATL.CComObjectMapiAttachment* self) {
@@ -2446,7 +2440,7 @@ internal partial class Module1 {
         if (pctinfo == null) {
             return -2147467261;
         }
-        *(int*)pctinfo = 1;
+        *pctinfo = 1;
         return 0;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -2647,7 +2641,7 @@ internal partial class Module1 {
                 char* bstr = SysAllocString(text);
                 *(int*)data = (int)bstr;
                 if (bstr == null && text != null) {
-                    _com_issue_error(-2147024882);
+                    _com_issue_error(E_OUTOFMEMORY);
                 }
                 result = data;
             }
@@ -2665,7 +2659,7 @@ internal partial class Module1 {
         // A failed 12-byte allocation is reported as E_OUTOFMEMORY after the null pointer has been
         // stored.
         if (result == null) {
-            _com_issue_error(-2147024882);
+            _com_issue_error(E_OUTOFMEMORY);
         }
         return self;
     }
@@ -2686,11 +2680,11 @@ internal partial class Module1 {
         if (pctinfo == null) {
             return -2147467261;
         }
-        *(int*)pctinfo = 1;
+        *pctinfo = 1;
         return 0;
     }
     internal static unsafe char* GetMapiDescription() {
-        return (char*)0;
+        return null;
     }
     internal static unsafe uint AddRef(ATL.CComObjectMapi* self) {
         return (uint)InterlockedIncrement((int*)((nint)self + 8));
@@ -2706,13 +2700,13 @@ internal partial class Module1 {
         return result;
     }
     internal static unsafe char* GetMapiSessionDescription() {
-        return (char*)0;
+        return null;
     }
     internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplMapiSession* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
-        *(int*)pctinfo = 1;
+        *pctinfo = 1;
         return 0;
     }
     /// <summary>
@@ -2792,13 +2786,13 @@ internal partial class Module1 {
         return SetNativeValue((NativeValue*)((nint)self + 36), Value);
     }
     internal static unsafe char* GetMapiMessageDescription() {
-        return (char*)0;
+        return null;
     }
     internal static unsafe int GetTypeInfoCount(ATL.IDispatchImplMapiMessage* self, uint* pctinfo) {
         if (pctinfo == null) {
             return -2147467261;
         }
-        *(int*)pctinfo = 1;
+        *pctinfo = 1;
         return 0;
     }
     internal static unsafe uint AddRef(ATL.CComObjectMapiMessage* self) {
