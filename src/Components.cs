@@ -31,7 +31,7 @@ internal partial class Module1 {
     private unsafe struct ComponentClass {
         internal uint Size;
         internal int CountOffset;
-        /// <summary>The first commit's AddRef of the object, and of the aggregate where the class aggregates.</summary>
+        /// <summary>The class's AddRef of the object, and of the aggregate where the class aggregates.</summary>
         internal void* AddRef, AggregateAddRef;
         /// <summary>Puts a new GC handle in the slot at +12: void*(void* slot).</summary>
         internal void* CreateHandle;

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>The rules that the first commit's helpers rest on.</summary>
+/// <summary>The rules that the module's helpers rest on.</summary>
 [Collection("Module")]
 public unsafe class HelperTests {
     [Fact]
