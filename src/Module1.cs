@@ -925,8 +925,8 @@ internal partial class Module1 {
         // The exchange lets only one caller through, so the exit callbacks run at most once per
         // domain even if unload is signalled more than once.
         if (unloadEventsRegistered != 0 && System.Threading.Interlocked.Exchange(ref exitStarted, 1) == 0) {
-            // domainCount counts the initialized domains. The process-wide teardown (UninitializeDefaultDomain) runs only for the
-            // domain that brings the count to zero.
+            // domainCount counts the initialized domains. The process-wide teardown
+            // (UninitializeDefaultDomain) runs only for the domain that brings the count to zero.
             bool lastDomain = System.Threading.Interlocked.Decrement(ref domainCount) == 0;
             _app_exit_callback();
             if (lastDomain) {
